@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Random = UnityEngine.Random;
 /// <summary>
 /// Chapter menu with four doors. Door N opens only when SLControl.chapternum &gt;= N.
 /// </summary>

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Lean.Common;
 using UnityEngine;
 using Newtonsoft.Json;
 /// <summary>

@@ -3,7 +3,6 @@ using System.Net.Http;
 using Client;
 using UnityEngine;
 using Newtonsoft.Json;
-using UnityEngine.SocialPlatforms;
 
 public class InitialController : MonoBehaviour
 {

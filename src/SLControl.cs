@@ -5,7 +5,6 @@ using UnityEngine;
 using System;
 using UnityEngine.SceneManagement;
 using System.Dynamic;
-using UnityEngine.Networking;
 
 public class SLControl : MonoBehaviour
 {

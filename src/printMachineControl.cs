@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Printing machine menu. The chosen character sets the code and the save key of the qhlock keypad,
