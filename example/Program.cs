@@ -21,7 +21,7 @@ Engine.Frame();
 string line;
 while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 {
-    var a = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+    var a = Host.Parse(line);
     if (a.Length == 0 || a[0].StartsWith('#')) continue;
     Console.WriteLine("> " + line.Trim());
     try { Host.Run(a); }
@@ -31,6 +31,22 @@ if (Engine.QuitRequested) Console.WriteLine("quit");
 
 static class Host
 {
+    /// <summary>COMMAND [PATH] [REST]: a path with spaces is written in double quotes.</summary>
+    public static string[] Parse(string line)
+    {
+        line = line.Trim();
+        var parts = new List<string>();
+        for (int n = 0; n < 2 && line.Length > 0; n++)
+        {
+            int end = line[0] == '"' ? line.IndexOf('"', 1) : line.IndexOf(' ');
+            if (end < 0) end = line.Length;
+            parts.Add(line[0] == '"' ? line[1..end] : line[..end]);
+            line = line[Math.Min(line.Length, end + 1)..].Trim();
+        }
+        if (line.Length > 0) parts.Add(line);
+        return parts.ToArray();
+    }
+
     public static void Run(string[] a)
     {
         string Arg(int i) => a.Length > i ? a[i] : throw new ArgumentException($"{a[0]} needs more arguments");

@@ -7,6 +7,7 @@ static partial class Scenes
     {
         var canvas = Go("Canvas");
         Add<CrashCatch>(Go("CrashCatch"));
+        Add<GameTime>(Go("GameTime"));
         var camera = Go("Main Camera");
         Add<Camera>(camera);
         var updatePanel = Go("UpdatePanel", canvas, false);

@@ -14,10 +14,20 @@ sealed class Game : IDisposable
     const string Sentinel = "wait 0.001";
     readonly Process process;
     readonly BlockingCollection<string> lines = new BlockingCollection<string>();
-    public readonly string Data = Directory.CreateTempSubdirectory("btl").FullName;
+    public readonly string Data;
+    bool keep;
 
-    public Game(string files = null, string size = "", string gallery = null)
+    public const string Chapter1 = "wait 0.2\nclick LoadingPanel/Chapter1 OnClickStartChangeScene2Cpt1\nwait 2.5";
+    public const string Chapter2 = "wait 0.2\nclick LoadingPanel/Chapter2 OnClickStartChangeScene\nwait 2.5";
+
+    /// <summary>A game with the server stand-in running, past the start-up probe.</summary>
+    public static Game Online(string files = null, string data = null) => new Game(files, data: data, online: true);
+
+    /// <summary>files: "name=content|..." written into the data folder first; data: an existing data folder.</summary>
+    public Game(string files = null, string size = "", string gallery = null, string data = null, bool online = false)
     {
+        if (online) Server.Start(); else Server.Stop();
+        Data = data ?? Directory.CreateTempSubdirectory("btl").FullName;
         foreach (var f in (files ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
         {
             var kv = f.Split('=', 2);
@@ -30,6 +40,7 @@ sealed class Game : IDisposable
         process = Process.Start(psi);
         process.OutputDataReceived += (_, e) => { if (e.Data != null) lines.Add(e.Data); else lines.CompleteAdding(); };
         process.BeginOutputReadLine();
+        if (online) Do("wait 0.6");
     }
 
     /// <summary>Sends commands (one a line) and returns what the game printed for them.</summary>
@@ -61,10 +72,20 @@ sealed class Game : IDisposable
         return sb.ToString();
     }
 
+    /// <summary>Ends this run and starts the game again on the same data folder.</summary>
+    public Game Restart(bool online = false)
+    {
+        keep = true;
+        End();
+        var game = new Game(data: Data, online: online);
+        game.Do("wait 0.6");
+        return game;
+    }
+
     public void Dispose()
     {
         if (!process.HasExited) process.Kill(true);
-        Directory.Delete(Data, true);
+        if (!keep) Directory.Delete(Data, true);
     }
 }
 
@@ -72,19 +93,28 @@ sealed class Game : IDisposable
 static class Server
 {
     static readonly ConcurrentQueue<string> log = new ConcurrentQueue<string>();
-    static readonly Lazy<Process> process = new Lazy<Process>(() =>
+    static Process process;
+
+    public static void Start()
     {
+        if (process != null) return;
         var started = new ManualResetEventSlim();
         var p = Process.Start(new ProcessStartInfo("dotnet", $"{Path.Combine(AppContext.BaseDirectory, "Server.dll")} --version 1.1")
         { RedirectStandardOutput = true, StandardOutputEncoding = Encoding.UTF8 });
         p.OutputDataReceived += (_, e) => { if (e.Data == null) return; log.Enqueue(e.Data); if (e.Data.StartsWith("server listening")) started.Set(); };
         p.BeginOutputReadLine();
         started.Wait(TimeSpan.FromSeconds(30));
-        AppDomain.CurrentDomain.ProcessExit += (_, _) => p.Kill();
-        return p;
-    });
+        AppDomain.CurrentDomain.ProcessExit += (_, _) => Stop();
+        process = p;
+    }
 
-    public static void Start() => _ = process.Value;
+    /// <summary>Stops it, for the tests that run without a server.</summary>
+    public static void Stop()
+    {
+        process?.Kill();
+        process?.WaitForExit();
+        process = null;
+    }
     public static string Log => string.Join("\n", log);
     /// <summary>The last code "sent by SMS" to a number.</summary>
     public static string Code(string pnumber) => Regex.Matches(Log, $"SMS to {pnumber}: code (\\d+)").Last().Groups[1].Value;
