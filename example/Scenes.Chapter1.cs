@@ -17,7 +17,7 @@ static partial class Scenes
         Add<ScaleEffect>(detail, ("effectObject", detail), ("MaskIm", Img("Mask", canvas, false).gameObject));
         Add<Item>(Img("Bed", bedroom, true, -300, 0).gameObject, ("PicNameOfDetail", "大图/床"), ("ImageJustShowDetail", detail));
         Add<Item>(Img("Desk", bedroom, true, 300, 0).gameObject, ("PicNameOfDetail", "HomeWork"), ("extra", Panel("DeskPanel", canvas)));
-        Add<Item>(Img("PandaBox", bedroom, true, -300, 250).gameObject, ("extra", Panel("PandaGame", canvas)));
+        Add<Item>(Img("PandaBox", bedroom, true, -300, 250).gameObject, ("extra", Panel("PandaGame", canvas)), ("adjustdialogposx", true));
 
         Pickup("tool_key", bedroom, 100, 300, "钥匙");
         Pickup("tool_map", bedroom, 200, 300, "地图");

@@ -53,8 +53,8 @@ static partial class Scenes
         Add<Text>(info);
         Txt("infotext", info);
         var dialog = Img("Dialog", canvas, true, -150, -300).gameObject;
-        Add<DialogControl>(canvas, ("txt", Txt("Text", dialog)), ("dialog", dialog));
-        var menu = Go("MenuPanel", canvas, true, 1100, 0);
+        Add<DialogControl>(canvas, ("txt", Txt("Text", dialog)), ("dialog", dialog), ("hasSecond", chapter == 1));
+        var menu = Go("MenuPanel", canvas, true, 850, 0);
         Go("MenuButton", canvas);
         foreach (var b in chapter == 2 ? new[] { "Set", "ReturnStartMenu", "MapButton", "PassTheGame" } : new[] { "Set", "ReturnStartMenu", "MapButton" }) Go(b, menu);
         var map = Go("Map", canvas, false);

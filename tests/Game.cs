@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 /// Runs the example (the host) as its own process on a data folder of its own, so the game's
 /// static state starts fresh; commands go in, what it prints comes back.
 /// </summary>
-sealed class Game : IDisposable
+public sealed class Game : IDisposable
 {
     const string Sentinel = "wait 0.001";
     readonly Process process;
