@@ -72,7 +72,7 @@ public class ChapterSelectTests
     public void Job13_LoadingScreenCountsToHundredThenGoes()
     {
         using var game = new Game();
-        var shown = game.Do("wait 0.2\nclick LoadingPanel/Chapter1 OnClickStartChangeScene2Cpt1\nwait 0.06\nshow LoadingPanel/Loading\nshow LoadingPanel/Slider");
+        var shown = game.Do("wait 0.2\nclick LoadingPanel/Chapter1 OnClickStartChangeScene2Cpt1\nwait 0.08\nshow LoadingPanel/Loading\nshow LoadingPanel/Slider");
         Assert.Contains("text=\"05% \"", shown);
         Assert.Contains("value=0.05", shown);
         game.Do("wait 1.8");
