@@ -76,7 +76,9 @@ public class ChapterSelectTests
         Assert.Contains("text=\"05% \"", shown);
         Assert.Contains("value=0.05", shown);
         game.Do("wait 1.8");
-        Assert.Equal("100.00%", game.Show("LoadingPanel/Loading"));
+        Assert.Equal("97% ", game.Show("LoadingPanel/Loading"));
+        game.Do("wait 0.2");
+        Assert.Equal("True", game.Show("Canvas/BedRoom", "active"));
         Assert.Equal("False", game.Show("LoadingPanel", "active"));
         game.Do("wait 0.1\nclick Canvas/MenuPanel/ReturnStartMenu OnClickButtonReturnStartMenu");
         Assert.Equal("True", game.Show("LoadingPanel", "active"));
