@@ -56,7 +56,7 @@ public sealed class Game : IDisposable
     /// <summary>The value shown for a field of an object (e.g. text, active, alpha).</summary>
     public string Show(string path, string field = "text")
     {
-        var m = Regex.Match(Do("show " + path), field + "=(\"[^\"]*\"|\\([^)]*\\)|\\S+)");
+        var m = Regex.Match(Do("show " + path), field + "=(\"[^\"]*\"|\\w*\\([^)]*\\)|\\S+)");
         return m.Success ? m.Groups[1].Value.Trim('"') : null;
     }
 
