@@ -57,9 +57,10 @@ public class printMachineControl : MonoBehaviour
         xwzbg.SetActive(false);
         if(ToolsBag.toolsname.Contains("tool_studentcard")==true) {
             type=1;
-            // gamename is not set on this path. It keeps the value left by the last choice or the
-            // inspector.
+            // The matching gamename is set here too, so the code for this character cannot mark
+            // the first character's puzzle solved.
             keyboard.GetComponent<qhlock>().key="201171014";
+            keyboard.GetComponent<qhlock>().gamename="printM_byz";
         }else{
             type=-1;
             keyboard.GetComponent<qhlock>().key="$$$$$$$$$";

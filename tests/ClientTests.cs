@@ -32,6 +32,23 @@ public class ClientTests
     }
 
     [Fact]
+    public void CloudSaveStringsAndReset()
+    {
+        foreach (var f in Directory.GetFiles(data, "save*.sav")) File.Delete(f);
+        SLControl.userid = "u";
+        SLControl.username = "n";
+        var all = SLControl.GetAllFileString();
+        Assert.Equal(5, all.Length);
+        Assert.Equal("u;n;0;\n", all[4]);
+        SLControl.CloudFileRead(new[] { "2;1;0.7;0;", "s1", "s2", "s3", "s4" });
+        Assert.Equal("2;1;0.7;0;", File.ReadAllText(Path.Combine(data, "start.txt")));
+        Assert.Equal("s3", File.ReadAllText(Path.Combine(data, "save3.sav")));
+        SLControl.ResetAllFile();
+        Assert.StartsWith("0;", File.ReadAllText(Path.Combine(data, "start.txt")));
+        Assert.StartsWith("u;n;0\n", File.ReadAllText(Path.Combine(data, "save3.sav")));
+    }
+
+    [Fact]
     public void OfflineCallsReturnAtOnce()
     {
         Server.Stop();

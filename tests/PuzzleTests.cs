@@ -18,7 +18,7 @@ public class PuzzleTests
         Assert.Equal("(0, 0, 0)", game.Show("\"AN (14)\"", "pos"));
         game.Do($"mouse 1060 640\n{Board}OnClickChooseArea\n{Board}OnClickCS\nwait 0.5");
         Assert.Equal("False", game.Show("Canvas/LockGame1", "active"));
-        Assert.Equal(" 恭喜您达成宝藏挖掘者成就！".Trim(), game.Show("Canvas/UI/info/infotext"));
+        Assert.Equal("恭喜您达成宝藏挖掘者成就！", game.Show("Canvas/UI/info/infotext"));
         Assert.Contains("wajue=true", game.File("achievements.ini"));
         Assert.Contains("LockTresure;", game.File("save1.sav"));
         Assert.Equal("False", game.Show("TreasureBox", "active"));
