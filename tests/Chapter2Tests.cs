@@ -122,7 +122,7 @@ public class Chapter2Tests
     }
 
     [Fact]
-    public void Job36_ToiletUnblockedWithPump()
+    public void Job19_ToiletUnblockedWithPump()
     {
         using var game = Ch2(tools: "tool_pump,大图/皮搋子,工具/皮搋子;");
         game.Do("click DoorToBathroom OnClickItemChangeScene\nclick ToolSlot1 OnClickButtonTools\nmouse 1040 580\nwait 0.3");
