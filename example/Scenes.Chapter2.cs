@@ -41,7 +41,9 @@ static partial class Scenes
         Add<BinaryLockController>(binary, ("lamps", lamps), ("switchs", switches), ("lampActive", Template("LampActive", "灯亮")),
             ("lampInactive", Template("LampInactive", "灯灭")), ("switchOn", Template("SwitchOn", "开")), ("switchOff", Template("SwitchOff", "关")));
         Add<ClickGameTrigger>(Img("BinaryLockTrigger", dormitory, true, -300, -200).gameObject, ("gameName", "BinaryLock"), ("gameobj", binary));
-        Add<ClickGameTrigger>(Img("GuitarTrigger", dormitory, true, 0, -200).gameObject, ("gameName", "GuitarGame"), ("gameobj", Panel("GuitarGame", canvas)));
+        var guitar = Panel("GuitarGame", canvas);
+        Add<ClickGameTrigger>(Img("GuitarTrigger", dormitory, true, 0, -200).gameObject, ("gameName", "GuitarGame"), ("gameobj", guitar));
+        Add<GameTrigger>(Img("MusicStand", dormitory, true, 200, -200).gameObject, ("GameName", "GuitarGame"), ("game", guitar));
 
         // Print machine with its keypad and the two tools it prints.
         var print = Go("PrintMachine", canvas, false);

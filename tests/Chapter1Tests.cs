@@ -171,7 +171,7 @@ public class Chapter1Tests
         using var game = Ch1(solved: "LockTresure;", online: true);
         game.Do("click PandaBox OnClickItemShowExtraG\nwait 0.2\nclick Canvas/PandaGame/Close OnClickItemDetailBPD\nclick Canvas/MenuPanel/ReturnStartMenu OnClickButtonReturnStartMenu\nwait 2.5\nclick Canvas/QuitButton OnClickQuit");
         game.End();
-        Assert.Matches("stored dep/game: .*\"gamecode\":3,\"gamestatus\":true.*\"gamecode\":4,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[1-9]", Server.Log);
+        game.Saw("stored dep/game: .*\"gamecode\":3,\"gamestatus\":true.*\"gamecode\":4,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[1-9]");
     }
 
     [Fact]

@@ -118,7 +118,7 @@ public class Chapter2Tests
         using var game = Ch2(online: true);
         game.Do("click Phone OnClickItemShowExtraG\nwait 0.3\nclick Canvas/MobilePhone/Close OnClickItemDetailBPD\n" + Leave + "\nclick Canvas/QuitButton OnClickQuit");
         game.End();
-        Assert.Matches("\"gamecode\":11,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[3-9]", Server.Log);
+        game.Saw("\"gamecode\":11,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[3-9]");
     }
 
     [Fact]

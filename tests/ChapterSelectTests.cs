@@ -99,7 +99,7 @@ public class ChapterSelectTests
         Assert.Equal(new[] { "True", "True", "False" }, Enumerable.Range(1, 3).Select(i => game.Show("Stars2/Star" + i, "active")));
         game.Do("click Canvas/Questionaire/Others/Upload UpLoad\nwait 0.2");
         Assert.Equal("True", game.Show("Canvas/Questionaire/SuccessTip", "active"));
-        Assert.Matches("stored qstnaire: .*\"gamestars\":3.0,\"gamediffculties\":2.0,\"suggesstionsdetails\":\"好玩\"", Server.Log);
+        game.Saw("stored qstnaire: .*\"gamestars\":3.0,\"gamediffculties\":2.0,\"suggesstionsdetails\":\"好玩\"");
         game.Do("click Canvas/Questionaire/Cancel OnClickCancel");
         Assert.Equal("False", game.Show("Canvas/Questionaire", "active"));
     }

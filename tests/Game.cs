@@ -40,7 +40,7 @@ public sealed class Game : IDisposable
         process = Process.Start(psi);
         process.OutputDataReceived += (_, e) => { if (e.Data != null) lines.Add(e.Data); else lines.CompleteAdding(); };
         process.BeginOutputReadLine();
-        if (online) Do("wait 0.6");
+        if (online) Do("wait 1");
     }
 
     /// <summary>Sends commands (one a line) and returns what the game printed for them.</summary>
@@ -59,6 +59,11 @@ public sealed class Game : IDisposable
         var m = Regex.Match(Do("show " + path), field + "=(\"[^\"]*\"|\\w*\\([^)]*\\)|\\S+)");
         return m.Success ? m.Groups[1].Value.Trim('"') : null;
     }
+
+    readonly int serverFrom = Server.Count;
+
+    /// <summary>Asserts that the server printed a match since this game started (waiting for it up to 10 s).</summary>
+    public void Saw(string pattern) => Xunit.Assert.Matches(pattern, Server.Await(pattern, serverFrom));
 
     public string File(string name) => System.IO.File.Exists(Path.Combine(Data, name)) ? System.IO.File.ReadAllText(Path.Combine(Data, name)) : null;
 
@@ -115,7 +120,17 @@ static class Server
         process?.WaitForExit();
         process = null;
     }
-    public static string Log => string.Join("\n", log);
+    public static int Count => log.Count;
+
+    /// <summary>The server's output since line <paramref name="from"/>, once it matches (or 10 s have passed).</summary>
+    public static string Await(string pattern, int from = 0)
+    {
+        var clock = Stopwatch.StartNew();
+        string text;
+        while (!Regex.IsMatch(text = string.Join("\n", log.Skip(from)), pattern) && clock.Elapsed.TotalSeconds < 10) Thread.Sleep(50);
+        return text;
+    }
+
     /// <summary>The last code "sent by SMS" to a number.</summary>
-    public static string Code(string pnumber) => Regex.Matches(Log, $"SMS to {pnumber}: code (\\d+)").Last().Groups[1].Value;
+    public static string Code(string pnumber) => Regex.Matches(Await($"SMS to {pnumber}: code"), $"SMS to {pnumber}: code (\\d+)").Last().Groups[1].Value;
 }

@@ -42,9 +42,11 @@ public class PuzzleTests
         using var game = Ch1(solved: "DoorGame;", tools: "tool_puzzle,大图/拼图,工具/拼图;");
         game.Do($"{ToBlocks}\nclick Block1 OnClickPointerDown\nmouse 1160 540\nclick Block1 OnClickPointerUp");
         Assert.Equal("(-3, 1.5, -4)", game.Show("Block1", "pos"));
-        game.Do("collide Block1 Plane\ncollide Block2 CD 1.5");
+        game.Do("collide Block1 Plane");
         Assert.Equal("(-5, 1.5, -4)", game.Show("Block1", "pos"));
-        game.Do(string.Concat(Enumerable.Range(1, 6).Select(i => $"collide Block{i} CD 1.25\n")) + "wait 0.1");
+        game.Do(string.Concat(Enumerable.Range(1, 5).Select(i => $"collide Block{i} CD 1.25\n")) + "collide Block6 CD 1.3");
+        Assert.Equal("True", game.Show("BlockControl", "active"));
+        game.Do("collide Block6 CD 1.25\nwait 0.1");
         Assert.Null(game.Show("BlockControl", "active"));
         Assert.Equal("1", game.Show("Canvas", "alpha"));
         Assert.Equal("1", game.Show("Canvas/ZMBoxDetail", "alpha"));
@@ -130,7 +132,7 @@ public class PuzzleTests
         Assert.Contains("\"titleUrl\":\"http://btl.dalnelix.cn/btl.html\"", shared);
         Assert.Equal("False", game.Show("Canvas/Share/SharePanel", "active"));
         game.Do("click Canvas/Share/ShareButton OnClickButtonShare\nclick Canvas/Share/SharePanel/WeChat share2wechat\nclick Canvas/Share/ShareButton OnClickButtonShare\nclick Canvas/Share/SharePanel/Moments share2wechatmoments\nclick Canvas/Share/ShareButton OnClickButtonShare\nclick Canvas/Share/SharePanel/QZone share2qqspace\nwait 0.2");
-        Assert.Matches("\"optype\":500,\"opstatus\":501(.|\n)*\"optype\":500,\"opstatus\":503(.|\n)*\"opstatus\":504(.|\n)*\"opstatus\":502", Server.Log);
+        game.Saw("\"optype\":500,\"opstatus\":501(.|\n)*\"optype\":500,\"opstatus\":503(.|\n)*\"opstatus\":504(.|\n)*\"opstatus\":502");
         game.Do("click Canvas/Share/GetTip SharedAndPermitShowOneTip");
         Assert.Equal("提示：钥匙能打开卧室的门。", game.Show("Canvas/Share/TipPanel/TipText"));
     }

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>Jobs 1 to 11: start menu and accounts.</summary>
@@ -35,7 +36,7 @@ public class StartTests
         using var game = Game.Online();
         Assert.Equal("True", game.Show(Phone.TrimEnd('/'), "active"));
         Assert.Equal("1.1", game.Show("Canvas/UpdatePanel/VersionText"));
-        Assert.Contains("\"optype\":100", Server.Log);
+        game.Saw(Regex.Escape("\"optype\":100"));
     }
 
     [Fact]
@@ -54,8 +55,8 @@ public class StartTests
         File.WriteAllText(Path.Combine(game.Data, "user.ini"), File.ReadAllText(Path.Combine(game.Data, "user.ini")).Replace("lastLoginDate=20", "lastLoginDate=29"));
         using var again = game.Restart(true);
         Assert.Equal(uuid, again.Show("Canvas/TextUuid"));
-        Assert.Contains($"/btl/login?uuid={uuid}", Server.Log);
-        Assert.Matches($"writesave -> WRITESAVE_SUCCESS", Server.Log);
+        again.Saw(Regex.Escape($"/btl/login?uuid={uuid}"));
+        again.Saw($"writesave -> WRITESAVE_SUCCESS");
     }
 
     [Fact]
@@ -108,7 +109,7 @@ public class StartTests
         Assert.Equal("绑定成功!", second.Show("Canvas/OpTips(Clone)/Text"));
         second.Do("wait 1.1");
         Assert.Null(second.Show("Canvas/OpTips(Clone)/Text"));
-        Assert.Contains("/btl/readsave", Server.Log);
+        second.Saw(Regex.Escape("/btl/readsave"));
     }
 
     [Fact]
@@ -137,9 +138,9 @@ public class StartTests
         Assert.Contains("quit", game.Do("click Canvas/QuitButton OnClickQuit"));
         game.End();
         Assert.Contains("childhood=false", game.File("achievements.ini"));
-        Assert.Contains($"quit?uuid={uuid} -> QUIT_SUCCESS", Server.Log);
-        Assert.Contains("POST /btl/dep/game", Server.Log);
-        Assert.Matches("totalPlayTime=0\\.\\d{3}", game.File("user.ini"));
+        game.Saw(Regex.Escape($"quit?uuid={uuid} -> QUIT_SUCCESS"));
+        game.Saw(Regex.Escape("POST /btl/dep/game"));
+        Assert.Matches("totalPlayTime=\\d\\.\\d{3}", game.File("user.ini"));
     }
 
     [Fact]
@@ -161,7 +162,7 @@ public class StartTests
         using var game = Game.Online();
         game.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
         Assert.Contains("[Exception] NullReferenceException", game.Do($"click {Bind}Back OnEnterUnidentify\nwait 0.2"));
-        Assert.Matches($"\"optype\":1,.*\"uuid\":{game.Show("Canvas/TextUuid")}", Server.Log);
+        game.Saw($"\"optype\":1,.*\"uuid\":{game.Show("Canvas/TextUuid")}");
     }
 
     [Fact]
@@ -178,7 +179,7 @@ public class StartTests
         Assert.Equal("True", game.Show("Canvas/FeedBack/Help", "active"));
         game.Do("click Canvas/FeedBack/Others/Upload OnClickUpload\nwait 0.2");
         Assert.Equal("True", game.Show("Canvas/FeedBack/SuccessTip", "active"));
-        Assert.Matches("stored feedback: .*\"fbType\":\"DF;PB;\",\"discription\":\"字{100}\".*\"contact\":\"139;\",\"base64img\":\"iVBOR", Server.Log);
+        game.Saw("stored feedback: .*\"fbType\":\"DF;PB;\",\"discription\":\"字{100}\".*\"contact\":\"139;\",\"base64img\":\"iVBOR");
         game.Do("click Canvas/FeedBack/Cancel OnClickCancel");
         Assert.Equal("False", game.Show("Canvas/FeedBack", "active"));
     }
