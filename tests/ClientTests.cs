@@ -6,7 +6,7 @@ using C = Client.Client;
 /// <summary>The rules under the account jobs, through the game's own classes in this process.</summary>
 public class ClientTests
 {
-    static readonly string data = Directory.CreateTempSubdirectory("btl").FullName;
+    static readonly string data = Directory.CreateTempSubdirectory("game").FullName;
 
     static ClientTests()
     {

@@ -27,7 +27,7 @@ public sealed class Game : IDisposable
     public Game(string files = null, string size = "", string gallery = null, string data = null, bool online = false)
     {
         if (online) Server.Start(); else Server.Stop();
-        Data = data ?? Directory.CreateTempSubdirectory("btl").FullName;
+        Data = data ?? Directory.CreateTempSubdirectory("game").FullName;
         foreach (var f in (files ?? "").Split('|', StringSplitOptions.RemoveEmptyEntries))
         {
             var kv = f.Split('=', 2);

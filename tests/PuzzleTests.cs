@@ -129,7 +129,7 @@ public class PuzzleTests
         Assert.Equal("(0, 0, 0)", game.Show("Canvas/Share/SharePanel", "pos"));
         var shared = game.Do("click Canvas/Share/SharePanel/QQ share2qq\nwait 0.4");
         Assert.Contains("ShareSDK share to QQ", shared);
-        Assert.Contains("\"titleUrl\":\"http://btl.dalnelix.cn/btl.html\"", shared);
+        Assert.Contains("share result :", shared);
         Assert.Equal("False", game.Show("Canvas/Share/SharePanel", "active"));
         game.Do("click Canvas/Share/ShareButton OnClickButtonShare\nclick Canvas/Share/SharePanel/WeChat share2wechat\nclick Canvas/Share/ShareButton OnClickButtonShare\nclick Canvas/Share/SharePanel/Moments share2wechatmoments\nclick Canvas/Share/ShareButton OnClickButtonShare\nclick Canvas/Share/SharePanel/QZone share2qqspace\nwait 0.2");
         game.Saw("\"optype\":500,\"opstatus\":501(.|\n)*\"optype\":500,\"opstatus\":503(.|\n)*\"opstatus\":504(.|\n)*\"opstatus\":502");

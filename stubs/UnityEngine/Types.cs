@@ -143,7 +143,7 @@ namespace UnityEngine
             get
             {
                 var p = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
-                if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "btl");
+                if (string.IsNullOrEmpty(p)) p = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game");
                 Directory.CreateDirectory(p);
                 return p.TrimEnd('/');
             }
