@@ -10,6 +10,8 @@ public class Chapter1Tests
         return game;
     }
 
+    public const string PuzzleBox = "tool_puzzle,大图/拼图,工具/拼图;";
+
     public static string Drag(int slot, float x, float y) => $"click ToolSlot{slot} OnClickButtonTools\nmouse {960 + x} {540 + y}\nwait 0.3";
 
     [Fact]
@@ -131,8 +133,7 @@ public class Chapter1Tests
     [Fact]
     public void Job19_PuzzleToolNearTableLoadsBlockGame()
     {
-        var tools = "tool_puzzle,大图/拼图,工具/拼图;";
-        using var game = Ch1(solved: "DoorGame;", tools: tools);
+        using var game = Ch1(solved: "DoorGame;", tools: PuzzleBox);
         game.Do("click DoorOpen OnClickItemChangeScene\n" + Drag(1, 89, 10));
         Assert.Equal("1", game.Show("Canvas", "alpha"));
         game.Do(Drag(1, 80, 10));
@@ -177,7 +178,7 @@ public class Chapter1Tests
     [Fact]
     public void Job27_SoundVolumesAndMusicForMiniGame()
     {
-        using var game = Ch1(start: "1;0.5;0.3;1;", tools: "tool_puzzle,大图/拼图,工具/拼图;", solved: "DoorGame;");
+        using var game = Ch1(start: "1;0.5;0.3;1;", tools: PuzzleBox, solved: "DoorGame;");
         Assert.Equal("0.3", game.Show("MusicControler", "volume"));
         Assert.Equal("0.5", game.Show("BGM", "volume"));
         game.Do("click DoorOpen OnClickItemChangeScene\n" + Drag(1, 0, 0));
@@ -190,7 +191,7 @@ public class Chapter1Tests
     [Fact]
     public void Job28_ScreenScaleCameraAndSpinner()
     {
-        using var game = Ch1(size: "1280 1024", tools: "tool_puzzle,大图/拼图,工具/拼图;", solved: "DoorGame;");
+        using var game = Ch1(size: "1280 1024", tools: PuzzleBox, solved: "DoorGame;");
         Assert.StartsWith("0.666", game.Show("Canvas", "scaleFactor"));
         Assert.Equal("True", game.Show("\"Main Camera0\"", "orthographic"));
         game.Do("click DoorOpen OnClickItemChangeScene\nclick ToolSlot1 OnClickButtonTools\nmouse 640 512\nwait 0.3");

@@ -6,13 +6,15 @@ public class PuzzleTests
 {
     const string Board = "click Canvas/LockGame1 ";
 
+    const string ToBoard = "click DoorOpen OnClickItemChangeScene\nclick TreasureBox OnClickStartGame\n";
+
     static string Keys(string digits) => string.Concat(digits.Select(d => $"click Canvas/ElLock OnClickButtonNumber{d}\n"));
 
     [Fact]
     public void Job20_TreasureSolvedByTwoTurns()
     {
         using var game = Ch1(solved: "DoorGame;");
-        game.Do($"click DoorOpen OnClickItemChangeScene\nclick TreasureBox OnClickStartGame\nwait 0.6\nmouse 860 440\n{Board}OnClickChooseArea");
+        game.Do($"{ToBoard}wait 0.6\nmouse 860 440\n{Board}OnClickChooseArea");
         Assert.Equal("(-100, -100, 0)", game.Show("Canvas/LockGame1/CS", "pos"));
         game.Do($"{Board}OnClickCS\n{Board}OnClickCS\nwait 0.6");
         Assert.Equal("(0, 0, 0)", game.Show("\"AN (14)\"", "pos"));
@@ -28,7 +30,7 @@ public class PuzzleTests
     public void Job20_AreaChosenByPointerCorner()
     {
         using var game = Ch1(solved: "DoorGame;");
-        game.Do($"click DoorOpen OnClickItemChangeScene\nclick TreasureBox OnClickStartGame\nmouse 1900 1060\n{Board}OnClickChooseArea");
+        game.Do($"{ToBoard}mouse 1900 1060\n{Board}OnClickChooseArea");
         Assert.Equal("(300, 300, 0)", game.Show("Canvas/LockGame1/CS", "pos"));
         game.Do($"mouse 0 0\n{Board}OnClickChooseArea");
         Assert.Equal("(-300, -300, 0)", game.Show("Canvas/LockGame1/CS", "pos"));
@@ -39,7 +41,7 @@ public class PuzzleTests
     [Fact]
     public void Job21_BlockPuzzleSolvedByLandingSixBlocks()
     {
-        using var game = Ch1(solved: "DoorGame;", tools: "tool_puzzle,大图/拼图,工具/拼图;");
+        using var game = Ch1(solved: "DoorGame;", tools: PuzzleBox);
         game.Do($"{ToBlocks}\nclick Block1 OnClickPointerDown\nmouse 1160 540\nclick Block1 OnClickPointerUp");
         Assert.Equal("(-3, 1.5, -4)", game.Show("Block1", "pos"));
         game.Do("collide Block1 Plane");
@@ -57,7 +59,7 @@ public class PuzzleTests
     [Fact]
     public void Job21_ReturnLeavesPuzzleUnsolved()
     {
-        using var game = Ch1(solved: "DoorGame;", tools: "tool_puzzle,大图/拼图,工具/拼图;");
+        using var game = Ch1(solved: "DoorGame;", tools: PuzzleBox);
         game.Do($"{ToBlocks}\ncollide Block1 CD 1.2\nclick BlockControl/Return OnClickReturn\nwait 0.1");
         Assert.Null(game.Show("Block1", "active"));
         Assert.Equal("1", game.Show("Canvas", "alpha"));
