@@ -163,9 +163,8 @@ namespace UnityEngine
 
         internal static void Activate(IEnumerable<GameObject> gos)
         {
-            var list = gos.ToList();
             if (loadingScene != null) return;
-            foreach (var g in list)
+            foreach (var g in gos.ToList())
                 foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
                     if (!mb.awoken) Wake(mb);
                     else if (mb.enabled) Call(mb, "OnEnable");
