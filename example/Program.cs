@@ -87,6 +87,7 @@ static class Host
         var parts = rest.Split(' ', 2);
         string method = parts[0], arg = parts.Length > 1 ? parts[1] : null;
         if (method == "SetActive") { Find(path, true).SetActive(arg != "false"); Engine.Frame(); return; }
+        if (Find(path).GetComponent<Button>() is Button b && !b.enabled) throw new ArgumentException($"{path} is disabled");
         for (var t = Find(path).transform; t != null; t = t.parent)
             foreach (var c in t.gameObject.GetComponents<Component>())
             {

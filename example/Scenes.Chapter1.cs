@@ -41,7 +41,7 @@ static partial class Scenes
         Add<GameTrigger>(Img("GameBoy", livingroom, true, 300, 0).gameObject, ("unlockGameTriggerName", "tool_gamepad"), ("GameName", "NinjiaGame"),
             ("GameSceneName", "sceneNinjiaGame"));
         Add<sceneGameTrigger>(Img("PuzzleTable", livingroom, true, 0, 0).gameObject, ("toolneededName", "tool_puzzle"), ("gameFinishedName", "Pintu"),
-            ("sceneName", "scenePintu"));
+            ("sceneName", "scenePintu"), ("thisNeedVanish", false));
 
         // Treasure puzzle: 25 tiles, the nine keyed ones come back in order after two turns.
         var treasure = Go("LockGame1", canvas, false);

@@ -20,8 +20,8 @@ static partial class Scenes
 
         // Book lock: seven tiles on the slots of the book's cover; slot 0 starts empty.
         var game = Go("LockBookGame", dormitory);
-        Img("BookShelf", game, true, -300, 0);
         var lb = Go("LB", game, false);
+        Add<ClickGameTrigger>(Img("BookShelf", game, true, -300, 0).gameObject, ("gameName", "LockBook"), ("gameobj", lb));
         var slots = new[] { (0, 0), (-100, 50), (-50, 50), (0, 50), (-100, -50), (-50, -50), (50, -50), (50, 50) };
         var ids = new[] { 5, 6, 4, 3, 7, 2, 1 };
         var buttons = Enumerable.Range(1, 7).Select(id => Img("Num" + id, lb, true, slots[ids[id - 1]].Item1, slots[ids[id - 1]].Item2).gameObject).ToArray();
@@ -66,7 +66,7 @@ static partial class Scenes
         var power = Img("PowerSwitch", dormitory, true, -500, 200).gameObject;
         Add<CgState2>(power, ("state0Obj", Img("PowerOff", power).gameObject), ("state1Obj", Img("PowerOn", power, false).gameObject),
             ("stateKeystr", "dianzhacpt2"), ("yxnumber", 4));
-        var computer = Panel("Computer", canvas);
+        var computer = Panel("Computer", canvas, false);
         var login = Go("LoginPart", computer);
         var input = Field("InputField", login);
         Go("Enter", login);
@@ -74,7 +74,7 @@ static partial class Scenes
             ("inputerror", Txt("InputError", computer, "密码错误", false).gameObject), ("loginpart", login));
         Add<Item>(Img("ComputerDesk", dormitory, true, 0, 0).gameObject, ("PicNameOfDetail", "dianzhacpt2"), ("extra", computer));
         Add<ConstrainsMys>(Go("ProgramCheck", dormitory), ("thisGame", "ProgramGame"), ("GamesNeedTrue", new[] { "Computer" }));
-        Add<Item>(Img("Phone", dormitory, true, 0, 200).gameObject, ("extra", Panel("MobilePhone", canvas)));
+        Add<ClickGameTrigger>(Img("Phone", dormitory, true, 0, 200).gameObject, ("gameName", "PhoneLock"), ("gameobj", Panel("MobilePhone", canvas)));
 
         // Toilet, in the bathroom.
         var clean = Img("ToiletClean", bathroom, false, 0, 0).gameObject;

@@ -108,11 +108,11 @@ static partial class Scenes
     }
 
     /// <summary>A panel opened from an item, with a close button that stops its game's timer.</summary>
-    static GameObject Panel(string name, GameObject canvas)
+    static GameObject Panel(string name, GameObject canvas, bool group = true)
     {
         var panel = Go(name, canvas, false);
-        Add<CanvasGroup>(panel);
-        Add<ItemDetails>(Go("Close", panel), ("parent", panel));
+        if (group) Add<CanvasGroup>(panel);
+        Add<ItemDetails>(Go("Close", panel), ("parent", panel), ("initTrue", true));
         return panel;
     }
 

@@ -346,7 +346,7 @@ public class SLControl : MonoBehaviour
             sw.Write(cloudfilestring[i]);
             sw.Close();
         }
-
+        ReadStartFile();
     }
 
     //读取start文件和4个存档文件转换成string数组

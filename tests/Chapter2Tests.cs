@@ -19,8 +19,9 @@ public class Chapter2Tests
     [Fact]
     public void Job30_BookLockSlidesToOpen()
     {
-        using var game = Ch2();
-        game.Do("click BookShelf OnClickOpenSelf\n" + Tile(1));
+        using var game = Ch2(online: true);
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        game.Do("click BookShelf OnClickStartGame\n" + Tile(1));
         Assert.Equal("(-50, -50, 0)", game.Show(Book + "Num1", "pos"));
         game.Do(Tile(3));
         Assert.Equal("(0, 0, 0)", game.Show(Book + "Num3", "pos"));
@@ -30,6 +31,10 @@ public class Chapter2Tests
         Assert.Equal("True", game.Show(Book + "OpenBook", "active"));
         Assert.Equal("False", game.Show(Book + "LockBook", "active"));
         Assert.Equal("effect0", game.Show("MusicControler", "clip"));
+        double open = clock.Elapsed.TotalSeconds;
+        game.Do(Leave + "\nclick Canvas/QuitButton OnClickQuit");
+        var book = game.Saw("\"gamecode\":9,\"gamestatus\":true,[^}]*\"duration\":([\\d.]+)");
+        Assert.InRange(double.Parse(book.Groups[1].Value), 5, open);
     }
 
     [Fact]
@@ -115,10 +120,14 @@ public class Chapter2Tests
     [Fact]
     public void Job36_PhonePanelClosedWithTiming()
     {
-        using var game = Ch2(online: true);
-        game.Do("click Phone OnClickItemShowExtraG\nwait 0.3\nclick Canvas/MobilePhone/Close OnClickItemDetailBPD\n" + Leave + "\nclick Canvas/QuitButton OnClickQuit");
+        using var game = Ch2(solved: "dianzhacpt2;", online: true);
+        game.Do("click Phone OnClickStartGame");
+        Assert.Equal("我的手机，屏幕锁着。", game.Show("Canvas/Dialog/Text"));
+        Assert.Equal("1", game.Show("Canvas/MobilePhone/Close", "alpha"));
+        game.Do("wait 0.3\nclick Canvas/MobilePhone/Close OnClickItemDetailBPD\nclick ComputerDesk OnClickItemShowExtraG\nclick Canvas/Computer/Close OnClickItemDetailBPD\n" + Leave + "\nclick Canvas/QuitButton OnClickQuit");
         game.End();
         game.Saw("\"gamecode\":11,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[3-9]");
+        game.Saw("\"gamecode\":12,\"gamestatus\":false,\"clicks\":1,");
     }
 
     [Fact]

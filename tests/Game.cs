@@ -62,8 +62,13 @@ public sealed class Game : IDisposable
 
     readonly int serverFrom = Server.Count;
 
-    /// <summary>Asserts that the server printed a match since this game started (waiting for it up to 10 s).</summary>
-    public void Saw(string pattern) => Xunit.Assert.Matches(pattern, Server.Await(pattern, serverFrom));
+    /// <summary>Asserts that the server printed a match since this game started (waiting for it up to 10 s); returns it.</summary>
+    public Match Saw(string pattern)
+    {
+        var match = Regex.Match(Server.Await(pattern, serverFrom), pattern);
+        Xunit.Assert.True(match.Success, pattern);
+        return match;
+    }
 
     public string File(string name) => System.IO.File.Exists(Path.Combine(Data, name)) ? System.IO.File.ReadAllText(Path.Combine(Data, name)) : null;
 

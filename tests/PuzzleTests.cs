@@ -54,6 +54,7 @@ public class PuzzleTests
         Assert.Equal("1", game.Show("Canvas/ZMBoxDetail", "alpha"));
         Assert.Equal("True", game.Show("\"Main Camera0\"", "active"));
         Assert.Equal("False", game.Show("PuzzleTable", "active"));
+        Assert.Equal("False", game.Show("ToolSlot1", "active"));
     }
 
     [Fact]
@@ -64,6 +65,8 @@ public class PuzzleTests
         Assert.Null(game.Show("Block1", "active"));
         Assert.Equal("1", game.Show("Canvas", "alpha"));
         Assert.Equal("True", game.Show("\"Main Camera0\"", "active"));
+        game.Do(Drag(1, 0, 0));
+        Assert.Equal("True", game.Show("BlockControl", "active"));
     }
 
     [Fact]

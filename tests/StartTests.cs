@@ -81,6 +81,7 @@ public class StartTests
         Login(game, Phone, "13900000004", "000000x");
         Assert.Equal("重新发送(60)", game.Show(Phone + "ButGetCode/RemainTime"));
         Assert.Equal("False", game.Show(Phone + "ButGetCode", "enabled"));
+        Assert.Contains("! " + Phone + "ButGetCode is disabled", game.Do($"click {Phone}ButGetCode OnClickGetCode"));
         game.Do($"wait 1\nclick {Phone}Commit OnClickCommitCode");
         Assert.Equal("重新发送(59)", game.Show(Phone + "ButGetCode/RemainTime"));
         Assert.Equal("验证码错误！", game.Show(Phone + "IdentifyTip"));
@@ -92,7 +93,7 @@ public class StartTests
     [Fact]
     public void Job05_BindNumberAndChooseSaveWhenNumberHasAccount()
     {
-        using (var first = Game.Online())
+        using (var first = Game.Online("start.txt=2;1;0.7;1;"))
         {
             first.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
             Login(first, Bind, "13900000005");
@@ -110,15 +111,22 @@ public class StartTests
         second.Do("wait 1.1");
         Assert.Null(second.Show("Canvas/OpTips(Clone)/Text"));
         second.Saw(Regex.Escape("/btl/readsave"));
+        second.Do("click Canvas/QuitButton OnClickQuit");
+        Assert.StartsWith("2;", second.File("start.txt"));
     }
 
     [Fact]
     public void Job06_SwitchAccountRefusesSameNumberAndTakesServerSave()
     {
+        using (var other = Game.Online("start.txt=2;1;0.7;1;"))
+        {
+            other.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
+            Login(other, Bind, "13900000066");
+            other.Do($"click {Bind}Commit OnClickBindPNumber");
+        }
         using var game = Game.Online();
-        game.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
-        Login(game, Bind, "13900000006");
-        game.Do($"click {Bind}Commit OnClickBindPNumber\nclick ButtonChangeAccount OnClickChangeAccount");
+        Login(game, Phone, "13900000006");
+        game.Do($"click {Phone}Commit OnClickCommitCode\nclick ButtonChangeAccount OnClickChangeAccount");
         game.Do($"type {Bind}PhoneNumber 13900000006\nclick {Bind}PhoneNumber OnPhoneNumberEnd");
         Assert.Equal("禁止切换到当前账号", game.Show(Bind + "Tips"));
         string before = game.Show("Canvas/TextUuid");
@@ -127,6 +135,8 @@ public class StartTests
         Assert.Equal("切换成功!", game.Show("Canvas/OpTips(Clone)/Text"));
         Assert.NotEqual(before, game.Show("Canvas/TextUuid"));
         Assert.Equal("139****0066", game.Show("Canvas/TextPNumber"));
+        game.Do("click Canvas/QuitButton OnClickQuit");
+        Assert.StartsWith("2;", game.File("start.txt"));
     }
 
     [Fact]
