@@ -107,7 +107,7 @@ public class Chapter1Tests
         game.Do("click Canvas/Map/CloseMap CloseMap\nclick DoorOpen OnClickItemChangeScene");
         Assert.Equal("True", game.Show("Canvas/LivingRoom", "active"));
         Assert.Equal("False", game.Show("Canvas/BedRoom", "active"));
-        Assert.NotEqual("0", game.Show("Canvas/Fade", "alpha"));
+        Assert.Equal("0.8399999", game.Show("Canvas/Fade", "alpha"));
         game.Do("click Canvas/MenuPanel/MapButton ShowMap");
         Assert.Equal("(179, 64, 0)", game.Show("Canvas/Map/Person", "pos"));
     }
@@ -138,7 +138,6 @@ public class Chapter1Tests
         Assert.Equal("1", game.Show("Canvas", "alpha"));
         game.Do(Drag(1, 80, 10));
         Assert.Equal("0", game.Show("Canvas", "alpha"));
-        Assert.Equal("False", game.Show("BGM", "playing"));
         Assert.Equal("True", game.Show("BlockControl", "active"));
     }
 

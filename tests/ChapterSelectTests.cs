@@ -27,10 +27,13 @@ public class ChapterSelectTests
         game.Do("click Canvas/Door3 OnPointerExitDoor3\nclick Canvas/Door3 OnClickDoor3");
         Assert.Equal("False", game.Show("Canvas/Light3", "active"));
         Assert.Equal("False", game.Show("Canvas/Tip", "active"));
-        Assert.NotEqual("1", game.Show("Canvas/Fade", "alpha"));
+        Assert.Equal("0.2799998", game.Show("Canvas/Fade", "alpha"));
         game.Do("wait 0.5");
         Assert.Equal("0", game.Show("Canvas/Fade", "alpha"));
         Assert.Equal("False", game.Show("Canvas/Fade", "blocks"));
+        Assert.Equal("2;1;0.7;1;", game.File("start.txt"));
+        game.Do("click Canvas/ReturnStartMenu OnClickReturnStartMenu");
+        Assert.Equal("True", game.Show("Canvas/QuitButton", "active"));
     }
 
     [Fact]
@@ -57,15 +60,6 @@ public class ChapterSelectTests
         Assert.Equal("False", game.Show("Canvas/UI/info", "active"));
         game.Do("click Canvas/Door1 OnClickDoor1\nwait 2.5");
         Assert.Equal("True", game.Show("Canvas/BedRoom", "active"));
-        game.Do("click Canvas/ReturnStartMenu OnClickReturnStartMenu");
-    }
-
-    [Fact]
-    public void Job12_BackToStartMenu()
-    {
-        using var game = Select(1);
-        game.Do("click Canvas/ReturnStartMenu OnClickReturnStartMenu");
-        Assert.Equal("True", game.Show("Canvas/QuitButton", "active"));
     }
 
     [Fact]

@@ -90,14 +90,6 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void Job22_SolvedLockJustReturns()
-    {
-        using var game = ChapterSelectTests.Select(2);
-        Assert.Equal("2;1;0.7;1;", game.File("start.txt"));
-        Assert.Equal("True", game.Show("Canvas/Door1", "active"));
-    }
-
-    [Fact]
     public void Job23_TutorialStepsOnce()
     {
         using var game = Ch1(tools: "tool_key,大图/钥匙,工具/钥匙;");
@@ -118,7 +110,7 @@ public class PuzzleTests
         game.Do("click Canvas/Teaching/TeachDialogBox OnClickDialog\nclick Canvas/Teaching SetLightActive true\nclick Canvas/Teaching SetMoveSpot true\nwait 0.5");
         Assert.Equal("False", game.Show("TeachDialogBox", "active"));
         Assert.Equal("(0, 0, 60)", game.Show("SpotLight", "pos"));
-        Assert.NotEqual("(-400, -480, 0)", game.Show("Finger", "pos"));
+        Assert.Equal("(312.2, -138.14, 0)", game.Show("Finger", "pos"));
         game.Do(Drag(1, 600, 0) + "\nclick Canvas/Teaching/TeachDialogBox OnClickDialog");
         Assert.Equal("去客厅看看吧。", game.Show("TeachDialogBox/Text"));
         string stopped = game.Show("Finger", "pos");

@@ -47,7 +47,7 @@ public class StartTests
     }
 
     [Fact]
-    public void Job02_LoginSyncsToServerWhenItsDateIsOlder()
+    public void Job11_UserFileKeepsAccountAndLoginSyncsWhenServerDateIsOlder()
     {
         using var game = Game.Online();
         game.Do($"click {Phone}TextUnidentify OnClickUnidentify");
@@ -57,6 +57,7 @@ public class StartTests
         Assert.Equal(uuid, again.Show("Canvas/TextUuid"));
         again.Saw(Regex.Escape($"/btl/login?uuid={uuid}"));
         again.Saw($"writesave -> WRITESAVE_SUCCESS");
+        Assert.Matches($"uuid={uuid}\npnumber=\nstatus=False\nlastLoginDate=2...-..-.. ..:..:..\ntotalPlayTime=0.0", again.File("user.ini"));
     }
 
     [Fact]
@@ -118,9 +119,11 @@ public class StartTests
     [Fact]
     public void Job06_SwitchAccountRefusesSameNumberAndTakesServerSave()
     {
+        string uuid;
         using (var other = Game.Online("start.txt=2;1;0.7;1;"))
         {
             other.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
+            uuid = other.Show("Canvas/TextUuid");
             Login(other, Bind, "13900000066");
             other.Do($"click {Bind}Commit OnClickBindPNumber");
         }
@@ -129,11 +132,10 @@ public class StartTests
         game.Do($"click {Phone}Commit OnClickCommitCode\nclick ButtonChangeAccount OnClickChangeAccount");
         game.Do($"type {Bind}PhoneNumber 13900000006\nclick {Bind}PhoneNumber OnPhoneNumberEnd");
         Assert.Equal("禁止切换到当前账号", game.Show(Bind + "Tips"));
-        string before = game.Show("Canvas/TextUuid");
         Login(game, Bind, "13900000066");
         game.Do($"click {Bind}Commit OnClickBindPNumber");
         Assert.Equal("切换成功!", game.Show("Canvas/OpTips(Clone)/Text"));
-        Assert.NotEqual(before, game.Show("Canvas/TextUuid"));
+        Assert.Equal(uuid, game.Show("Canvas/TextUuid"));
         Assert.Equal("139****0066", game.Show("Canvas/TextPNumber"));
         game.Do("click Canvas/QuitButton OnClickQuit");
         Assert.StartsWith("2;", game.File("start.txt"));
@@ -201,16 +203,5 @@ public class StartTests
         game.Do("wait 0.1\nclick Canvas/FeedBack SetActive true\nclick Canvas/FeedBack/Others/GetPic OnClickGetPic");
         Assert.Equal("True", game.Show("Canvas/FeedBack/Others/ImTip", "active"));
         Assert.Equal("none", game.Show("ScreenShootPic", "texture"));
-    }
-
-    [Fact]
-    public void Job11_UserFileKeepsAccount()
-    {
-        using var game = Game.Online();
-        game.Do($"click {Phone}TextUnidentify OnClickUnidentify");
-        string uuid = game.Show("Canvas/TextUuid");
-        using var again = game.Restart();
-        Assert.Equal(uuid, again.Show("Canvas/TextUuid"));
-        Assert.Matches($"uuid={uuid}\npnumber=\nstatus=False\nlastLoginDate=20..-..-.. ..:..:..\ntotalPlayTime=0.0", again.File("user.ini"));
     }
 }

@@ -5,7 +5,7 @@ using System;
 
 public static class NativeGallery
 {
-    public enum Permission { Denied = 0, Granted = 1, ShouldAsk = 2 }
+    public enum Permission { Granted = 1 }
     public delegate void MediaPickCallback(string path);
 
     public static bool IsMediaPickerBusy() => false;

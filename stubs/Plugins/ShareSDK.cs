@@ -6,7 +6,7 @@ using UnityEngine;
 namespace cn.sharesdk.unity3d
 {
     public enum PlatformType { QZone = 6, WeChat = 22, WeChatMoments = 23, QQ = 24 }
-    public enum ResponseState { Begin, Success, Fail, Cancel }
+    public enum ResponseState { Success = 1, Fail, Cancel }
     public static class ContentType { public const int Webpage = 4; }
 
     public class ShareContent

@@ -13,7 +13,6 @@ int i = Array.IndexOf(args, "--version");
 string version = i >= 0 && i + 1 < args.Length ? args[i + 1] : "1.0";
 
 var users = new Dictionary<long, Account>();
-var posts = new List<(string kind, string body)>();
 long nextUuid = 10000;
 
 var listener = new HttpListener();
@@ -87,7 +86,6 @@ string Answer(string path, System.Collections.Specialized.NameValueCollection q,
             return DateTime.TryParse(sent, out var at) && DateTime.Now - at <= TimeSpan.FromMinutes(5) ? "IDF_SUCCESS" : "IDF_TIMEOUT";
         case "rank": return JsonConvert.SerializeObject(Rank(user));
         case "feedback": case "qstnaire": case "dep/base": case "dep/game":
-            posts.Add((path, body));
             Console.WriteLine($"stored {path}: {body}");
             return "OK";
         default: return "UNKNOWN";

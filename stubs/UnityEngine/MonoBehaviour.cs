@@ -28,7 +28,6 @@ namespace UnityEngine
             var m = Engine.Method(GetType(), methodName);
             return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
         }
-        public void StopAllCoroutines() => coroutines.Clear();
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -51,7 +51,6 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -80,7 +79,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -126,11 +124,6 @@ namespace UnityEngine
             components.Add(c);
             if (c is MonoBehaviour mb) Engine.Added(mb);
             return c;
-        }
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var mb in components.OfType<MonoBehaviour>().ToList())
-                Engine.Call(mb, methodName, value == null ? null : new[] { value });
         }
 
         public static GameObject Find(string name)
@@ -189,7 +182,7 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get => euler; set => euler = Quaternion.Normalize(value); }
         public Quaternion localRotation { get => Quaternion.Euler(euler); set => euler = value.eulerAngles; }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Quaternion rotation
         {
             get => parent == null ? localRotation : parent.rotation * localRotation;

@@ -44,7 +44,6 @@ namespace UnityEngine
     {
         public float x, y, z, w;
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
         static Quaternion Axis(float deg, float ax, float ay, float az)
         {
             double h = deg * Math.PI / 360, s = Math.Sin(h);
@@ -92,7 +91,6 @@ namespace UnityEngine
     {
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Abs(int v) => Math.Abs(v);
-        public static float Abs(float v) => Math.Abs(v);
     }
 
     public static class Time
@@ -101,7 +99,7 @@ namespace UnityEngine
         public static float deltaTime => Engine.FrameTime;
     }
 
-    public enum KeyCode { None, Escape, Return, Space }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -170,7 +168,6 @@ namespace UnityEngine
             Application.Raise($"{message}", stack, type);
         }
         public static void Log(object message) => Write(message, LogType.Log);
-        public static void LogError(object message) => Write(message, LogType.Error);
         public static void LogException(Exception e) => Write($"{e.GetType().Name}: {e.Message}", LogType.Exception, e.StackTrace ?? "");
     }
 
@@ -184,18 +181,12 @@ namespace UnityEngine
         {
             if (path == null) return null;
             if (prefabs.TryGetValue(path, out var prefab)) return systemTypeInstance.IsInstanceOfType(prefab) ? prefab : null;
-            foreach (var ext in new[] { ".txt", ".json", ".bytes", ".png", ".jpg" })
+            foreach (var ext in new[] { ".txt", ".png", ".jpg" })
             {
                 var file = Path.Combine(Root, path + ext);
                 if (!File.Exists(file)) continue;
-                Object asset;
-                if (ext == ".png" || ext == ".jpg")
-                {
-                    var tex = new Texture2D(2, 2) { name = Path.GetFileName(path) };
-                    tex.LoadImage(File.ReadAllBytes(file));
-                    asset = systemTypeInstance == typeof(Texture2D) ? tex : new Sprite { name = tex.name, texture = tex };
-                }
-                else asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+                Object asset = ext == ".txt" ? new TextAsset(File.ReadAllText(file)) : new Sprite();
+                asset.name = Path.GetFileName(path);
                 return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
             }
             return null;
@@ -210,7 +201,7 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Sprite : Object { public Texture2D texture; }
+    public class Sprite : Object { }
 
     public class Texture2D : Texture
     {
