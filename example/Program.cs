@@ -87,8 +87,9 @@ static class Host
         var parts = rest.Split(' ', 2);
         string method = parts[0], arg = parts.Length > 1 ? parts[1] : null;
         if (method == "SetActive") { Find(path, true).SetActive(arg != "false"); Engine.Frame(); return; }
-        if (Find(path).GetComponent<Button>() is Button b && !b.enabled) throw new ArgumentException($"{path} is disabled");
-        for (var t = Find(path).transform; t != null; t = t.parent)
+        var target = Find(path);
+        if (target.GetComponent<Button>() is Button b && !b.enabled) throw new ArgumentException($"{path} is disabled");
+        for (var t = target.transform; t != null; t = t.parent)
             foreach (var c in t.gameObject.GetComponents<Component>())
             {
                 var m = c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

@@ -12,6 +12,16 @@ public class StartTests
         return game.Do($"type {panel}IdentifyCode {code ?? Server.Code(number)}\nclick {panel}IdentifyCode OnIndentifyCodeEnd");
     }
 
+    /// <summary>A guest (with the files given) binds the number: a new number takes the guest's saves to the server.</summary>
+    static Game Bound(string number, string files = null)
+    {
+        var game = Game.Online(files);
+        game.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
+        Login(game, Bind, number);
+        game.Do($"click {Bind}Commit OnClickBindPNumber");
+        return game;
+    }
+
     [Fact]
     public void Job01_FirstStartWritesStartFileAndOpensStartMenu()
     {
@@ -94,18 +104,12 @@ public class StartTests
     [Fact]
     public void Job05_BindNumberAndChooseSaveWhenNumberHasAccount()
     {
-        using (var first = Game.Online("start.txt=2;1;0.7;1;"))
+        using (var first = Bound("13900000005", "start.txt=2;1;0.7;1;"))
         {
-            first.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
-            Login(first, Bind, "13900000005");
-            first.Do($"click {Bind}Commit OnClickBindPNumber");
             Assert.Equal("139****0005", first.Show("Canvas/TextPNumber"));
             Assert.Equal("False", first.Show(Bind.TrimEnd('/'), "active"));
         }
-        using var second = Game.Online();
-        second.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
-        Login(second, Bind, "13900000005");
-        second.Do($"click {Bind}Commit OnClickBindPNumber");
+        using var second = Bound("13900000005");
         Assert.Equal("True", second.Show(Bind + "Choice", "active"));
         second.Do($"click {Bind}Choice/Yes OnClickBindYes");
         Assert.Equal("绑定成功!", second.Show("Canvas/OpTips(Clone)/Text"));
@@ -120,13 +124,8 @@ public class StartTests
     public void Job06_SwitchAccountRefusesSameNumberAndTakesServerSave()
     {
         string uuid;
-        using (var other = Game.Online("start.txt=2;1;0.7;1;"))
-        {
-            other.Do($"click {Phone}TextUnidentify OnClickUnidentify\nclick ButtonBind OnClickBindPNumber");
+        using (var other = Bound("13900000066", "start.txt=2;1;0.7;1;"))
             uuid = other.Show("Canvas/TextUuid");
-            Login(other, Bind, "13900000066");
-            other.Do($"click {Bind}Commit OnClickBindPNumber");
-        }
         using var game = Game.Online();
         Login(game, Phone, "13900000006");
         game.Do($"click {Phone}Commit OnClickCommitCode\nclick ButtonChangeAccount OnClickChangeAccount");
