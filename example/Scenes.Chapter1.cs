@@ -14,10 +14,12 @@ static partial class Scenes
         var detail = Img("DetailImage", canvas, false).gameObject;
         Add<CanvasGroup>(detail);
         Add<ItemDetails>(detail, ("parent", detail));
-        Add<ScaleEffect>(detail, ("effectObject", detail), ("MaskIm", Img("Mask", canvas, false).gameObject));
+        var mask = Img("Mask", canvas, false).gameObject;
+        Add<ScaleEffect>(detail, ("effectObject", detail), ("MaskIm", mask));
         Add<Item>(Img("Bed", bedroom, true, -300, 0).gameObject, ("PicNameOfDetail", "大图/床"), ("ImageJustShowDetail", detail));
         Add<Item>(Img("Desk", bedroom, true, 300, 0).gameObject, ("PicNameOfDetail", "HomeWork"), ("extra", Panel("DeskPanel", canvas)));
-        Add<Item>(Img("PandaBox", bedroom, true, -300, 250).gameObject, ("extra", Panel("PandaGame", canvas)), ("adjustdialogposx", true));
+        var panda = Panel("PandaGame", canvas);
+        Add<Item>(Grow(panda, Img("PandaBox", bedroom, true, -300, 250).gameObject, mask), ("extra", panda), ("adjustdialogposx", true));
 
         Pickup("tool_key", bedroom, 100, 300, "钥匙");
         Pickup("tool_map", bedroom, 200, 300, "地图");

@@ -6,6 +6,7 @@ static partial class Scenes
     static void Chapter2()
     {
         var canvas = ChapterBase(2, out _);
+        var mask = Img("Mask", canvas, false).gameObject;
         var dormitory = Go("dormitory", canvas);
         var bathroom = Go("bathroom", canvas, false);
         var road = Go("Road", canvas, false);
@@ -43,7 +44,7 @@ static partial class Scenes
         Add<ClickGameTrigger>(Img("BinaryLockTrigger", dormitory, true, -300, -200).gameObject, ("gameName", "BinaryLock"), ("gameobj", binary));
         var guitar = Panel("GuitarGame", canvas);
         Add<ClickGameTrigger>(Img("GuitarTrigger", dormitory, true, 0, -200).gameObject, ("gameName", "GuitarGame"), ("gameobj", guitar));
-        Add<GameTrigger>(Img("MusicStand", dormitory, true, 200, -200).gameObject, ("GameName", "GuitarGame"), ("game", guitar));
+        Add<GameTrigger>(Grow(guitar, Img("MusicStand", dormitory, true, 200, -200).gameObject, mask), ("GameName", "GuitarGame"), ("game", guitar));
 
         // Print machine with its keypad and the two tools it prints.
         var print = Go("PrintMachine", canvas, false);
@@ -72,9 +73,9 @@ static partial class Scenes
         Go("Enter", login);
         Add<PCpassword>(computer, ("txt", input.textComponent), ("desktop", Img("Desktop", computer, false).gameObject),
             ("inputerror", Txt("InputError", computer, "密码错误", false).gameObject), ("loginpart", login));
-        Add<Item>(Img("ComputerDesk", dormitory, true, 0, 0).gameObject, ("PicNameOfDetail", "dianzhacpt2"), ("extra", computer));
+        Add<Item>(Grow(computer, Img("ComputerDesk", dormitory, true, 0, 0).gameObject, mask), ("PicNameOfDetail", "dianzhacpt2"), ("extra", computer));
         Add<ConstrainsMys>(Go("ProgramCheck", dormitory), ("thisGame", "ProgramGame"), ("GamesNeedTrue", new[] { "Computer" }));
-        Add<ClickGameTrigger>(Img("Phone", dormitory, true, 0, 200).gameObject, ("gameName", "PhoneLock"), ("gameobj", Panel("MobilePhone", canvas)));
+        Add<ClickGameTrigger>(Img("Phone", dormitory, true, 0, 200).gameObject, ("gameName", "PhoneLock"), ("gameobj", Panel("MobilePhone", canvas, false)));
 
         // Toilet, in the bathroom.
         var clean = Img("ToiletClean", bathroom, false, 0, 0).gameObject;

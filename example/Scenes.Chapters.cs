@@ -116,6 +116,13 @@ static partial class Scenes
         return panel;
     }
 
+    /// <summary>Lets the panel grow in from the object clicked to open it, behind the chapter's mask; returns that object.</summary>
+    static GameObject Grow(GameObject panel, GameObject from, GameObject mask)
+    {
+        Add<ScaleEffect>(panel, ("effectObject", panel), ("clickObject", from), ("MaskIm", mask));
+        return from;
+    }
+
     /// <summary>A keypad: digit slots, error tip, number buttons.</summary>
     static GameObject[] Keypad(GameObject panel, int digits, out GameObject errortip)
     {

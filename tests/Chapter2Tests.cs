@@ -82,7 +82,9 @@ public class Chapter2Tests
         using var game = Ch2();
         game.Do("click ComputerDesk OnClickItemShowExtraG");
         Assert.Equal("电脑没有电。", game.Show("Canvas/Dialog/Text"));
-        game.Do("click PowerSwitch OnClickChangeState\nclick ComputerDesk OnClickItemShowExtraG\ntype Canvas/Computer/LoginPart/InputField 1002062\nclick Canvas/Computer/LoginPart/Enter OnClickButtonEnter");
+        game.Do("click PowerSwitch OnClickChangeState\nclick ComputerDesk OnClickItemShowExtraG\nclick Canvas/Computer OnClickStartEffect\nwait 0.4");
+        Assert.StartsWith("(1.2", game.Show("Canvas/Computer", "scale"));
+        game.Do("type Canvas/Computer/LoginPart/InputField 1002062\nclick Canvas/Computer/LoginPart/Enter OnClickButtonEnter");
         Assert.Equal("True", game.Show("Canvas/Computer/InputError", "active"));
         Assert.Equal("密码不对，再想想。", game.Show("Canvas/Dialog/Text"));
         game.Do("type Canvas/Computer/LoginPart/InputField 10020625\nclick Canvas/Computer/LoginPart/Enter OnClickButtonEnter");
@@ -124,7 +126,11 @@ public class Chapter2Tests
         game.Do("click Phone OnClickStartGame");
         Assert.Equal("我的手机，屏幕锁着。", game.Show("Canvas/Dialog/Text"));
         Assert.Equal("1", game.Show("Canvas/MobilePhone/Close", "alpha"));
-        game.Do("wait 0.3\nclick Canvas/MobilePhone/Close OnClickItemDetailBPD\nclick ComputerDesk OnClickItemShowExtraG\nclick Canvas/Computer/Close OnClickItemDetailBPD\n" + Leave + "\nclick Canvas/QuitButton OnClickQuit");
+        game.Do("wait 0.3\nclick Canvas/MobilePhone/Close OnClickItemDetailBPD\nclick Phone OnClickStartGame");
+        var phone = game.Do("show Canvas/MobilePhone");
+        Assert.Contains("active=True", phone);
+        Assert.DoesNotContain("alpha=0", phone);
+        game.Do("click ComputerDesk OnClickItemShowExtraG\nclick Canvas/Computer/Close OnClickItemDetailBPD\n" + Leave + "\nclick Canvas/QuitButton OnClickQuit");
         game.End();
         game.Saw("\"gamecode\":11,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[3-9]");
         game.Saw("\"gamecode\":12,\"gamestatus\":false,\"clicks\":1,");
