@@ -169,9 +169,13 @@ public class Chapter1Tests
     public void Job26_StatisticsReachServerOnQuit()
     {
         using var game = Ch1(solved: "LockTresure;", online: true);
-        game.Do("click PandaBox OnClickItemShowExtraG\nwait 0.2\nclick Canvas/PandaGame/Close OnClickItemDetailBPD\nclick Canvas/MenuPanel/ReturnStartMenu OnClickButtonReturnStartMenu\nwait 2.5\nclick Canvas/QuitButton OnClickQuit");
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        game.Do("click PandaBox OnClickItemShowExtraG\nwait 0.2\nclick Canvas/PandaGame/Close OnClickItemDetailBPD");
+        double closed = clock.Elapsed.TotalSeconds;
+        game.Do("click Canvas/MenuPanel/ReturnStartMenu OnClickButtonReturnStartMenu\nwait 2.5\nclick Canvas/QuitButton OnClickQuit");
         game.End();
-        game.Saw("stored dep/game: .*\"gamecode\":3,\"gamestatus\":true.*\"gamecode\":4,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[1-9]");
+        var panda = game.Saw("stored dep/game: .*\"gamecode\":3,\"gamestatus\":true.*\"gamecode\":4,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":([\\d.]+)");
+        Assert.InRange(double.Parse(panda.Groups[1].Value), 0.2, closed);
     }
 
     [Fact]

@@ -123,16 +123,20 @@ public class Chapter2Tests
     public void Job36_PhonePanelClosedWithTiming()
     {
         using var game = Ch2(solved: "dianzhacpt2;", online: true);
+        var clock = System.Diagnostics.Stopwatch.StartNew();
         game.Do("click Phone OnClickStartGame");
         Assert.Equal("我的手机，屏幕锁着。", game.Show("Canvas/Dialog/Text"));
         Assert.Equal("1", game.Show("Canvas/MobilePhone/Close", "alpha"));
-        game.Do("wait 0.3\nclick Canvas/MobilePhone/Close OnClickItemDetailBPD\nclick Phone OnClickStartGame");
+        game.Do("wait 0.3\nclick Canvas/MobilePhone/Close OnClickItemDetailBPD");
+        double closed = clock.Elapsed.TotalSeconds;
+        game.Do("click Phone OnClickStartGame");
         var phone = game.Do("show Canvas/MobilePhone");
         Assert.Contains("active=True", phone);
         Assert.DoesNotContain("alpha=0", phone);
         game.Do("click ComputerDesk OnClickItemShowExtraG\nclick Canvas/Computer/Close OnClickItemDetailBPD\n" + Leave + "\nclick Canvas/QuitButton OnClickQuit");
         game.End();
-        game.Saw("\"gamecode\":11,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":0\\.[3-9]");
+        var phoneTime = game.Saw("\"gamecode\":11,\"gamestatus\":false,\"clicks\":1,\"temptime\":[^,]*,\"duration\":([\\d.]+)");
+        Assert.InRange(double.Parse(phoneTime.Groups[1].Value), 0.3, closed);
         game.Saw("\"gamecode\":12,\"gamestatus\":false,\"clicks\":1,");
     }
 
