@@ -49,11 +49,12 @@ public class BlockControl : MonoBehaviour
             ToolsBag.ActivateCamera(true);
             for (int i = 0; i < blocks.Length; i++)
             {
-                // The blocks are destroyed in the same frame, so this branch can only run once
-                // even though Update keeps polling until the scene unloads.
                 Destroy(blocks[i]);
             }
             SceneManager.UnloadSceneAsync("scenePintu");
+            // The blocks are gone at the end of this frame, while the unload may take longer, so
+            // polling stops here.
+            this.enabled = false;
         }
     }
 
@@ -87,6 +88,7 @@ public class BlockControl : MonoBehaviour
             Destroy(blocks[i]);
         }
         SceneManager.UnloadSceneAsync("scenePintu");
+        this.enabled = false;
         SLControl.ClearMemory();
     }
 }

@@ -31,7 +31,7 @@ public class CgState2 : MonoBehaviour
         {
             // A key not yet registered is added as unsolved. Both objects keep their scene states
             // on this first load.
-            ToolsBag.mysteryissolved.Add(stateKeystr, false);
+            ToolsBag.mysteryissolved[stateKeystr] = false;
         }
     }
 

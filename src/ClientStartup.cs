@@ -33,7 +33,7 @@ public class ClientStartup : MonoBehaviour
     private GameObject optips;
     [SerializeField]
     private GameObject linkServer;
-    private bool flagTestping = false;
+    private volatile bool flagTestping = false;
 
     // Start is called before the first frame update
     void Start()
@@ -230,6 +230,12 @@ public class ClientStartup : MonoBehaviour
     }
     public void ShowResutlTips(string showtext)
     {
+        // A tip still shown gives way to the new one, which gets its own full second.
+        if (optips)
+        {
+            CancelInvoke("DestroyShowTips");
+            DestroyShowTips();
+        }
         optips = (GameObject)Instantiate(Resources.Load("Prefabs/OpTips"));
         optips.transform.parent = transform;
         optips.transform.localPosition = new Vector3(0, 0, 0);

@@ -39,8 +39,8 @@ public class FeedBack : MonoBehaviour
     //检测输入状态
     void Update()
     {
-        //去除空格
-        inputfield.GetComponent<InputField>().text = inputfield.GetComponent<InputField>().text.Trim();
+        //去除开头的空格（词间的空格保留）
+        inputfield.GetComponent<InputField>().text = inputfield.GetComponent<InputField>().text.TrimStart();
         //超过100字就不显示
         if (inputtext.text.Length > 100)
         {

@@ -64,7 +64,7 @@ public class FourDoorControl : MonoBehaviour
     }
     public void OnPointerExitDoor1()
     {
-        lights[0].SetActive(false);
+        lights[0].SetActive(SLControl.chapternum >= 1);
     }
 
     public void OnPointerEnterDoor2()
@@ -73,7 +73,7 @@ public class FourDoorControl : MonoBehaviour
     }
     public void OnPointerExitDoor2()
     {
-        lights[1].SetActive(false);
+        lights[1].SetActive(SLControl.chapternum >= 2);
     }
 
     public void OnPointerEnterDoor3()
@@ -82,7 +82,7 @@ public class FourDoorControl : MonoBehaviour
     }
     public void OnPointerExitDoor3()
     {
-        lights[2].SetActive(false);
+        lights[2].SetActive(SLControl.chapternum >= 3);
     }
 
     public void OnPointerEnterDoor4()
@@ -91,7 +91,7 @@ public class FourDoorControl : MonoBehaviour
     }
     public void OnPointerExitDoor4()
     {
-        lights[3].SetActive(false);
+        lights[3].SetActive(SLControl.chapternum >= 4);
     }
 
     public void OnClickDoor1()

@@ -157,7 +157,14 @@ public class MenuControl : MonoBehaviour
         // Clearing comes after the save so the saved file still holds this session's data.
         ToolsBag.ClearAllData();
 
-        this.loadingP.GetComponent<VirtualizeLSP>().OnClickReturnStartMenu();
+        if (this.loadingP != null)
+        {
+            this.loadingP.GetComponent<VirtualizeLSP>().OnClickReturnStartMenu();
+        }
+        else
+        {
+            SceneManager.LoadScene("sceneStartMenu");
+        }
     }
     //通关
     public void PassTheGame()

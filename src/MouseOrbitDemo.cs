@@ -16,7 +16,8 @@ public class MouseOrbitDemo : MonoBehaviour
     {
 		Vector3 angles = transform.eulerAngles;
 		x = angles.y;
-        y = angles.x;
+        // eulerAngles read back lie in 0..360; a pitch above 180 is a negative one.
+        y = angles.x > 180 ? angles.x - 360 : angles.x;
 
 		// Make the rigid body not change rotation
 		if (GetComponent<Rigidbody>())

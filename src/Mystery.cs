@@ -27,7 +27,7 @@ public class Mystery : MonoBehaviour {
               mysteryNext.SetActive(true);
             this.gameObject.SetActive(false);
         }
-        if (PreGameNeeded == null && GameName != null && GameName.Length > 0 && ToolsBag.mysteryissolved.ContainsKey(GameName) && ToolsBag.mysteryissolved[GameName])
+        if ((PreGameNeeded == null || PreGameNeeded.Length == 0) && GameName != null && GameName.Length > 0 && ToolsBag.mysteryissolved.ContainsKey(GameName) && ToolsBag.mysteryissolved[GameName])
         {
             this.gameObject.SetActive(false);
             if(thingsNeedVanish!=null)

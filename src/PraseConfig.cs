@@ -4,8 +4,8 @@ using System.IO;
 using UnityEngine;
 
 /// <summary>
-/// Store of key=value lines. Reads reload the file into the cache; writes rewrite the whole file
-/// from the cache.
+/// Store of key=value lines. Reads reload the file into the cache; writes reload it too, then
+/// rewrite the whole file from the cache.
 /// </summary>
 public class PraseConfig
 {
@@ -58,6 +58,7 @@ public class PraseConfig
 
     public void SetValue(string key, string value)
     {
+        loadFile();
         if (kvs.ContainsKey(key))
         {
             kvs[key] = value;
@@ -83,6 +84,7 @@ public class PraseConfig
     }
     public void SetValues(string[] keys, string[] values)
     {
+        loadFile();
         // Pairs up to the shorter array; extra keys or values are ignored.
         for (int i = 0; i < keys.Length && i < values.Length; i++)
         {

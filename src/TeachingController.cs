@@ -67,7 +67,7 @@ public class TeachingController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (moveSpot)
+        if (moveSpot && objSpotLight)
         {
             // MoveTowards stops exactly on doorPos, so the equality check below ends the move.
             objSpotLight.transform.localPosition = Vector3.MoveTowards(objSpotLight.transform.localPosition, doorPos, moveSpeed * Time.deltaTime);

@@ -63,7 +63,7 @@ public class Tools : MonoBehaviour {
     {
         following = false;
         ToolsBag.dragging = false;
-        this.transform.position = oriPosition;
+        this.transform.localPosition = oriPosition;
     }
 
     public void OnClickTools()

@@ -247,8 +247,13 @@ public class ToolsBag : MonoBehaviour {
         int tid = toolsname.IndexOf(toolname);
         if (tid >= 0)
         {
-            //重置工具（防止在删除的过程中没有断绝拖拽监控
-            toolsList[tid].GetComponent<Tools>().following = false;
+            // Only an item shown in a slot (one of the first curToolsNum) has a slot to reset,
+            // shift or free.
+            if (tid < curToolsNum)
+            {
+                //重置工具（防止在删除的过程中没有断绝拖拽监控
+                toolsList[tid].GetComponent<Tools>().following = false;
+            }
 
             if (tid == curToolsNum - 1)
             {
@@ -263,7 +268,16 @@ public class ToolsBag : MonoBehaviour {
                 toolsList[curToolsNum - 1].SetActive(false);
             }
 
-            curToolsNum--;
+            if (tid < curToolsNum && toolsname.Count > curToolsNum)
+            {
+                // The first item past the shown slots moves up into the last slot, which stays shown.
+                toolsList[curToolsNum - 1].SetActive(true);
+                ToolsBag.setImage(toolsList[curToolsNum - 1].GetComponent<Image>(), toolsPicname[curToolsNum]);
+            }
+            else if (tid < curToolsNum)
+            {
+                curToolsNum--;
+            }
 
             toolsname.RemoveAt(tid);
             toolsCnName.RemoveAt(tid);

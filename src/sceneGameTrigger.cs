@@ -53,8 +53,9 @@ public class sceneGameTrigger : MonoBehaviour {
         {
             if (CalDis())
             {
+                // An empty preGameNeeded means no prerequisite; otherwise that game must be solved.
                 // preGameNeeded must be non-null here; null throws at .Length.
-                if (preGameNeeded.Length == 0)
+                if (preGameNeeded.Length == 0 || (ToolsBag.mysteryissolved.ContainsKey(preGameNeeded) && ToolsBag.mysteryissolved[preGameNeeded]))
                 {
                     ToolsBag.dragging = false;
                     ToolsBag.resetcurToolPos();

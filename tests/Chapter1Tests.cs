@@ -37,6 +37,18 @@ public class Chapter1Tests
     }
 
     [Fact]
+    public void Job16_ToolPastTheFifteenSlotsMovesUpWhenOneIsUsed()
+    {
+        var tools = "tool_key,大图/钥匙,工具/钥匙;" + string.Concat(Enumerable.Range(1, 14).Select(i => $"tool_piece{i},大图/拼图块,工具/拼图块;")) + "tool_map,大图/地图,工具/地图;";
+        using var game = Ch1(tools: tools);
+        game.Do("click Canvas/MenuPanel/ReturnStartMenu OnClickButtonReturnStartMenu\nwait 2.5\n" + Game.Chapter1);
+        game.Do("click \"Main Camera0\" OnClickButtonNextToolsBagPage\n" + Drag(1, 600, 0) + "\nclick \"Main Camera0\" OnClickButtonLastToolsBagPage");
+        Assert.Equal("False", game.Show("Canvas/BedRoom/DoorClosed", "active"));
+        Assert.Equal("True", game.Show("ToolSlot15", "active"));
+        Assert.Equal("地图(Clone)", game.Show("ToolSlot15", "sprite"));
+    }
+
+    [Fact]
     public void Job16_PickUpPagesDragAndDetail()
     {
         using var game = Ch1();

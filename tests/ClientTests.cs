@@ -29,6 +29,8 @@ public class ClientTests
         Assert.Equal("3", store.GetVallue("x"));
         Assert.Equal("b", store.GetVallue("a"));
         Assert.Equal(new[] { "3", "" }, store.GetValues(new[] { "x", "y" }));
+        new PraseConfig(path).SetValue("y", "1");
+        Assert.Equal(new[] { "3", "1" }, new PraseConfig(path).GetValues(new[] { "x", "y" }));
     }
 
     [Fact]

@@ -169,7 +169,7 @@ namespace Client
 			foreach (string line in lines) {
 				string[] args = line.Split('=');
 				if (args.Length < 2) {
-					return;
+					continue;
 				}
 				config.Add(args[0].Trim(), args[1].Trim());
 			}
@@ -506,8 +506,8 @@ namespace Client
 			// 返回==>"BIND_SYN_TO_SERVER",开启同步，写入本地数据后向服务器发起同步请求
 			else if (response.StartsWith(RTT.BIND_SYN_TO_SERVER))
 			{
-				Client.SynSaveToServer(uuid.ToString());
 				Client.writePNumber(pnumber);
+				Client.SynSaveToServer(uuid.ToString());
 				rt = 0;
 				bd.opstatus = (int)Client.OPCODE.BI_STS;
 			}
@@ -699,6 +699,7 @@ namespace Client
 			if (Application.internetReachability == NetworkReachability.NotReachable)
 			{
 				baseData.network = "None";
+				reachable = false;
 			}
 			else if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork)
 			{

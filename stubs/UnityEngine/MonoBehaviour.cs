@@ -16,6 +16,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) =>
             Engine.invokes.Add((this, methodName, Time.time + time));
+        public void CancelInvoke(string methodName) =>
+            Engine.invokes.RemoveAll(i => i.mb == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
