@@ -36,7 +36,7 @@ public class BinaryLockController : MonoBehaviour
     /// consecutive entries could only both be matched if the second is reached by passing through
     /// other values first.
     /// </summary>
-    private int[] anwser = new int[] { 4, 11, 5, 12, 3, 9 };
+    private int[] answer = new int[] { 4, 11, 5, 12, 3, 9 };
 
     void Start()
     {
@@ -101,15 +101,15 @@ public class BinaryLockController : MonoBehaviour
 
         // Once all lamps are lit, later clicks still toggle switch images but no longer index past
         // the end of lamps.
-        if (actives < anwser.Length)
+        if (actives < answer.Length)
         {
-            if (Count() == anwser[actives])
+            if (Count() == answer[actives])
             {
                 lamps[actives].sprite = lampActive.sprite;
 
                 actives++;
 
-                if (actives == anwser.Length)
+                if (actives == answer.Length)
                 {
 
                     ToolsBag.mysteryissolved["BinaryLock"] = true;

@@ -24,7 +24,7 @@ public class ClientStartup : MonoBehaviour
     [SerializeField]
     private GameObject buttonBind;
     public GameObject camera;
-    private static USERTYPE userTye;
+    private static USERTYPE userType;
     public static float startupTime = 0;
     private float lasttime;
     private bool shouldConnect = true;
@@ -118,11 +118,11 @@ public class ClientStartup : MonoBehaviour
     }
     public static USERTYPE GetUserType()
     {
-        return userTye;
+        return userType;
     }
     public static void SetUserType(USERTYPE val)
     {
-        userTye = val;
+        userType = val;
     }
     public void OnClickBindPNumber()
     {
@@ -228,7 +228,7 @@ public class ClientStartup : MonoBehaviour
             Client.Client.login();
         }
     }
-    public void ShowResutlTips(string showtext)
+    public void ShowResultTips(string showtext)
     {
         // A tip still shown gives way to the new one, which gets its own full second.
         if (optips)

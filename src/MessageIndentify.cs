@@ -271,7 +271,7 @@ public class MessageIndentify : MonoBehaviour
                 identifyCode.text = "";
                 phoneNumber.text = "";
                 bindPNumber.SetActive(false);
-                clientStartup.ShowResutlTips("切换成功!");
+                clientStartup.ShowResultTips("切换成功!");
             }
         }
     }
@@ -282,7 +282,7 @@ public class MessageIndentify : MonoBehaviour
         choice.SetActive(false);
         bindPNumber.SetActive(false);
         buttonChangeAccount.SetActive(true);
-        clientStartup.ShowResutlTips("绑定成功!");
+        clientStartup.ShowResultTips("绑定成功!");
     }
     public void OnClickBindNo()
     {        
@@ -290,7 +290,7 @@ public class MessageIndentify : MonoBehaviour
         choice.SetActive(false);
         bindPNumber.SetActive(false);
         buttonChangeAccount.SetActive(true);
-        clientStartup.ShowResutlTips("绑定成功!");
+        clientStartup.ShowResultTips("绑定成功!");
     }
     IEnumerator TimeDown()
     {

@@ -69,7 +69,7 @@ public class PraseConfig
         }
         saveFile();
     }
-    public string GetVallue(string key)
+    public string GetValue(string key)
     {
         loadFile();
         if (kvs.ContainsKey(key))

@@ -14,7 +14,7 @@ public class SLControl : MonoBehaviour
     /// </summary>
     public static int scenenum = 0;
     public static string SLFileName;//这个是存档的文件地址
-    public static float AcculateTime = 0.0f;//累计进行游戏的时间
+    public static float AccumulatedTime = 0.0f;//累计进行游戏的时间
     public static float CurtTime = 0.0f;//每个大章节开始的时间
     public static int firstPlay = 0;
     public static string scene1panelname = "ZMBoxDetail";
@@ -144,7 +144,7 @@ public class SLControl : MonoBehaviour
             userid = firstline[0];
             username = firstline[1];
 
-            AcculateTime = 0;
+            AccumulatedTime = 0;
 
             return;
         }
@@ -160,9 +160,9 @@ public class SLControl : MonoBehaviour
                 secondline = splitStr[j].Split(new char[] { ';' });
                 if (j == 1)
                 {
-                    if (!float.TryParse(secondline[0], out AcculateTime))
+                    if (!float.TryParse(secondline[0], out AccumulatedTime))
                     {
-                        AcculateTime = 0;
+                        AccumulatedTime = 0;
                     }
                     // Line 1 must hold a ';'; otherwise secondline[1] throws.
                     scenename = secondline[1];
@@ -222,11 +222,11 @@ public class SLControl : MonoBehaviour
             SLFileName = string.Format("{0}/save{1}.sav", Application.persistentDataPath, scenenum);
             // Play time since CurtTime is added to the total. Example: saved 100, CurtTime 30,
             // Time.time 50 gives 120, then CurtTime becomes 50.
-            AcculateTime = AcculateTime + Time.time - CurtTime;
+            AccumulatedTime = AccumulatedTime + Time.time - CurtTime;
             CurtTime = Time.time;
 
             // Flag 1 marks a real save; LoadSaveFile then reads lines 1 to 4.
-            string infoStr = userid + ";" + username + ";1\n" + AcculateTime + ";" + scenename + "\n";
+            string infoStr = userid + ";" + username + ";1\n" + AccumulatedTime + ";" + scenename + "\n";
 
             infoStr += "gamefinished;";
             if (ToolsBag.mysteryissolved != null)
@@ -272,7 +272,7 @@ public class SLControl : MonoBehaviour
     public static void resetSLFile()
     {
         // Writes only the identity, flag 0, time and scene, using the current SLFileName.
-        string infoStr = userid + ";" + username + ";0\n" + AcculateTime + ";" + scenename + "\n";
+        string infoStr = userid + ";" + username + ";0\n" + AccumulatedTime + ";" + scenename + "\n";
         StreamWriter sw = File.CreateText(SLFileName);
         sw.Write(infoStr);  // 将欲写入的信息写入流中 
         sw.Close();

@@ -46,7 +46,7 @@ public class ToolImage : MonoBehaviour {
         }
         else
         {
-            if (checkForComPound())
+            if (checkForCompound())
             {
                 ToolsBag.AddTool(ToolsTargetname, ToolsTargetCnName, ToolsTargetPicname);
             }
@@ -66,7 +66,7 @@ public class ToolImage : MonoBehaviour {
     /// Only 1 or 5 parts are supported; other counts always return false. Parts are removed only
     /// when all of them are held.
     /// </summary>
-    public bool checkForComPound()
+    public bool checkForCompound()
     {
         if (numofexParts == 1)
         {

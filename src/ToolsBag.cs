@@ -9,7 +9,7 @@ public class ToolsBag : MonoBehaviour {
     public static GameObject thisCamera;
     public static GameObject BGMC;
     public static bool dragging;
-    public static GameObject toobag;
+    public static GameObject toolbag;
     public static List<GameObject> toolsList;
     public static GameObject[] pages;
     public static int activePagenum;

@@ -21,13 +21,13 @@ public class ClientTests
         string path = Path.Combine(data, "store.ini");
         File.WriteAllText(path, "a=b=c\nnoequals\nx=1\n");
         var store = new PraseConfig(path);
-        Assert.Equal("b", store.GetVallue("a"));
-        Assert.Equal("", store.GetVallue("missing"));
+        Assert.Equal("b", store.GetValue("a"));
+        Assert.Equal("", store.GetValue("missing"));
         store.SetValue("x", "2");
-        Assert.Equal("2", new PraseConfig(path).GetVallue("x"));
+        Assert.Equal("2", new PraseConfig(path).GetValue("x"));
         File.WriteAllText(path, "x=3\n");
-        Assert.Equal("3", store.GetVallue("x"));
-        Assert.Equal("b", store.GetVallue("a"));
+        Assert.Equal("3", store.GetValue("x"));
+        Assert.Equal("b", store.GetValue("a"));
         Assert.Equal(new[] { "3", "" }, store.GetValues(new[] { "x", "y" }));
         new PraseConfig(path).SetValue("y", "1");
         Assert.Equal(new[] { "3", "1" }, new PraseConfig(path).GetValues(new[] { "x", "y" }));

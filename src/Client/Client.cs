@@ -207,7 +207,7 @@ namespace Client
 		/// <returns>成功返回读取的uuid，失败返回UUID = 0</returns>
 		public static long readUuid()
 		{
-			string uuid = userInfo.GetVallue("uuid");
+			string uuid = userInfo.GetValue("uuid");
 			try
 			{
 				return Int64.Parse(uuid);
@@ -232,7 +232,7 @@ namespace Client
 		/// <returns></returns>
 		public static string readPNumber()
 		{
-			return userInfo.GetVallue("pnumber");
+			return userInfo.GetValue("pnumber");
 		}
 
 		/// <summary>
@@ -251,7 +251,7 @@ namespace Client
 		/// <returns>string格式的上次历登录日期[yyyy-MM-dd HH:mm:ss]</returns>
 		public static string readLastLoginDate()
 		{
-			return userInfo.GetVallue("lastLoginDate");
+			return userInfo.GetValue("lastLoginDate");
 		}
 
 		/// <summary>
@@ -270,7 +270,7 @@ namespace Client
 		/// <returns>float型的累计游戏时长</returns>
 		public static float readTotalPlayTime()
 		{
-			string totalPlayTime = userInfo.GetVallue("totalPlayTime");
+			string totalPlayTime = userInfo.GetValue("totalPlayTime");
 			try
 			{
 				return Single.Parse(totalPlayTime);
