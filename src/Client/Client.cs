@@ -379,7 +379,7 @@ namespace Client
 				rt = -1;
 			}
 			// 同步发生时，保存uuid和datetime到user.ini,返回0；==> "REG_SUCCESS:{0}", uuid;
-			else if (response.StartsWith(RTT.REG_SUCCESS))
+			else if (response.StartsWith(ResponseCode.REG_SUCCESS))
 			{
 				// 保存user和uuid到userinfo
 				string uuid = response.Split(':')[1];
@@ -398,7 +398,7 @@ namespace Client
 					SynSaveFromServer(uuid);
 				}
 			}
-			else if (response.StartsWith(RTT.REG_SYN_FROM_SERVER))
+			else if (response.StartsWith(ResponseCode.REG_SYN_FROM_SERVER))
 			{
 				// 发生自动同步，保存uuid到user.ini，同步服务器信息，然后返回0；==> "REG_SUCCESS:{0}", uuid;
 				string uuid = response.Split(':')[1];
@@ -442,7 +442,7 @@ namespace Client
 				bd.opstatus = (int)Client.OPCODE.NO_RESPONSE;
 			}
 			// 返回==>"LOGIN_SUCCESS[#SERVER_DATE]"， 判断同步是否成功
-			else if (response.StartsWith(RTT.LOGIN_SUCCESS))
+			else if (response.StartsWith(ResponseCode.LOGIN_SUCCESS))
 			{
 				string server_login_date = response.Split('#')[1];
 				if (string.Compare(server_login_date, last_login_date) < 0)
@@ -457,7 +457,7 @@ namespace Client
 				bd.opstatus = (int)Client.OPCODE.LO_SUC;
 			}
 			// 返回==>"LOGIN_FAIL[#SERVER_ERROR]"，验证失败（可能不存在该账户）
-			else if (response.StartsWith(RTT.LOGIN_FAIL))
+			else if (response.StartsWith(ResponseCode.LOGIN_FAIL))
 			{
 				bd.opstatus = (int)Client.OPCODE.LO_FAL;
 			}
@@ -493,18 +493,18 @@ namespace Client
 				bd.opstatus = (int)Client.OPCODE.NO_RESPONSE;
 			}
 			// 返回==>"BIND_FAIL[#SERVER_ERROR]"或"BIND_ILLEGAL",客户端弹出相应提示
-			else if (response.StartsWith(RTT.BIND_FAIL))
+			else if (response.StartsWith(ResponseCode.BIND_FAIL))
 			{
 				rt = -1;
 				bd.opstatus = (int)Client.OPCODE.BI_FAL;
 			}
-			else if (response.StartsWith(RTT.BIND_ILLEGAL))
+			else if (response.StartsWith(ResponseCode.BIND_ILLEGAL))
 			{
 				rt = -1;
 				bd.opstatus = (int)Client.OPCODE.BI_ILL;
 			}
 			// 返回==>"BIND_SYN_TO_SERVER",开启同步，写入本地数据后向服务器发起同步请求
-			else if (response.StartsWith(RTT.BIND_SYN_TO_SERVER))
+			else if (response.StartsWith(ResponseCode.BIND_SYN_TO_SERVER))
 			{
 				Client.writePNumber(pnumber);
 				Client.SynSaveToServer(uuid.ToString());
@@ -512,7 +512,7 @@ namespace Client
 				bd.opstatus = (int)Client.OPCODE.BI_STS;
 			}
 			// 返回"BIND_PNUMBER_EXIST[:server_uuid]"
-			else if (response.StartsWith(RTT.BIND_PNUMBER_EXIST))
+			else if (response.StartsWith(ResponseCode.BIND_PNUMBER_EXIST))
 			{
 				// 绑定手机号已在数据库中存在，以目标数据覆盖本客户端数据
 				string server_uuid = response.Split(':')[1];
@@ -561,12 +561,12 @@ namespace Client
 				bd.opstatus = (int)Client.OPCODE.NO_RESPONSE;
 			}
 			// 返回==>"QUIT_FAIL[#SERVER_ERROR]"，客户端直接退出
-			else if (response.StartsWith(RTT.QUIT_FAIL))
+			else if (response.StartsWith(ResponseCode.QUIT_FAIL))
 			{
 				bd.opstatus = (int)Client.OPCODE.QU_FAL;
 			}
 			// 返回"QUIT_SUCCESS"，开启同步
-			else if (response.StartsWith(RTT.QUIT_SUCCESS))
+			else if (response.StartsWith(ResponseCode.QUIT_SUCCESS))
 			{
 				Client.SynSaveToServer(uuid.ToString());
 				bd.opstatus = (int)Client.OPCODE.QU_SUC;
@@ -817,12 +817,12 @@ namespace Client
 				return;
 			}
 			//服务器返回"SYN_FAIL[:same]"、"SYN_SUCCESS[:pass]"
-			else if (response.StartsWith(RTT.WRITESAVE_FAIL))
+			else if (response.StartsWith(ResponseCode.WRITESAVE_FAIL))
 			{
 				// 如果是"SYN_FAIL:same",本次不需要同步
 				// 如果是"SYN_FAIL:net",网络错误，本次同步失败
 			}
-			else if (response.StartsWith(RTT.WRITESAVE_SUCCESS))
+			else if (response.StartsWith(ResponseCode.WRITESAVE_SUCCESS))
 			{
 				// 如果是"SYN_SUCCESS:new",更新数据库数据
 				// 如果是"SYN_SUCCESS:pass",本次不需要同步
@@ -878,15 +878,15 @@ namespace Client
 				return rt;
 			}
 			//response 返回result: IDF_SUCCESS, IDF_FAIL[识别码错误], IDF_TIMEOUT[过期], IDF_CHANGEBND
-			else if (response.StartsWith(RTT.IDFMSG_SUC))
+			else if (response.StartsWith(ResponseCode.IDFMSG_SUC))
 			{
 				rt = 0;
 			}
-			else if (response.StartsWith(RTT.IDFMSG_FAL))
+			else if (response.StartsWith(ResponseCode.IDFMSG_FAL))
 			{
 				rt = 1;
 			}
-			else if (response.StartsWith(RTT.IDFMSG_TOT))
+			else if (response.StartsWith(ResponseCode.IDFMSG_TOT))
 			{
 				rt = 2;
 			}
@@ -946,7 +946,7 @@ namespace Client
 
 	}
 
-	static class RTT {
+	static class ResponseCode {
 		// 注册响应码
 		public const string REG_SYN_FROM_SERVER = "REG_SYN_FROM_SERVER";	// 提示从服务器获取数据，并且带uuid
 		public const string REG_SUCCESS = "REG_SUCCESS";	// 注册成功
