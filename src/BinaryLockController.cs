@@ -115,13 +115,13 @@ public class BinaryLockController : MonoBehaviour
                     ToolsBag.mysteryissolved["BinaryLock"] = true;
                     // Both times are measured from the start entries of this puzzle and of its
                     // scene, so those keys must be set before the lock is used.
-                    TimeSpan ts2 = DateTime.Now - AchievementsLoad.allgamestart["BinaryLock"];
+                    TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart["BinaryLock"];
 
-                    TimeSpan ts21 = DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
-                    GameTime.gametimelist[12].duration = (float)ts2.TotalSeconds;
+                    TimeSpan sceneTime = DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
+                    GameTime.gametimelist[12].duration = (float)playTime.TotalSeconds;
                     GameTime.gametimelist[12].clicks += 1;
                     GameTime.gametimelist[12].gamestatus = true;
-                    GameTime.gametimelist[12].temptime = (float)ts21.TotalSeconds;
+                    GameTime.gametimelist[12].temptime = (float)sceneTime.TotalSeconds;
 
                     GameObject.Find("MusicControler").GetComponent<MusicControl>().playSoundEffectbn(1);
                     this.gameObject.SetActive(false);
@@ -149,8 +149,8 @@ public class BinaryLockController : MonoBehaviour
         // Leaving before solving records only the elapsed time and one attempt; after solving, the
         // stored result is left untouched.
         if (!GameTime.gametimelist[12].gamestatus){
-            TimeSpan ts2 = DateTime.Now - AchievementsLoad.allgamestart["BinaryLock"];
-            GameTime.gametimelist[12].duration = (float)ts2.TotalSeconds;
+            TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart["BinaryLock"];
+            GameTime.gametimelist[12].duration = (float)playTime.TotalSeconds;
             GameTime.gametimelist[12].clicks += 1;
         }
         this.gameObject.SetActive(false);

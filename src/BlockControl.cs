@@ -31,12 +31,12 @@ public class BlockControl : MonoBehaviour
             ToolsBag.ActivateCamera(true);
             ToolsBag.mysteryissolved["Pintu"] = true;
 
-            TimeSpan ts2 = DateTime.Now - AchievementsLoad.allgamestart["Pintu"];
-            TimeSpan ts21 = DateTime.Now - AchievementsLoad.allgamestart["Scene1Game"];
-            GameTime.gametimelist[4].duration = (float)ts2.TotalSeconds;
+            TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart["Pintu"];
+            TimeSpan sceneTime = DateTime.Now - AchievementsLoad.allgamestart["Scene1Game"];
+            GameTime.gametimelist[4].duration = (float)playTime.TotalSeconds;
             GameTime.gametimelist[4].clicks += 1;
             GameTime.gametimelist[4].gamestatus = true;
-            GameTime.gametimelist[4].temptime = (float)ts21.TotalSeconds;
+            GameTime.gametimelist[4].temptime = (float)sceneTime.TotalSeconds;
 
             // Block materials are shared assets, so their colours are restored before the blocks
             // are destroyed; otherwise the brightened tint would persist.
@@ -78,8 +78,8 @@ public class BlockControl : MonoBehaviour
         // the stored solved time.
         if (!GameTime.gametimelist[4].gamestatus)
         {
-            TimeSpan ts2 = DateTime.Now - AchievementsLoad.allgamestart["Pintu"];
-            GameTime.gametimelist[4].duration = (float)ts2.TotalSeconds;
+            TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart["Pintu"];
+            GameTime.gametimelist[4].duration = (float)playTime.TotalSeconds;
             GameTime.gametimelist[4].clicks += 1;
         }
 

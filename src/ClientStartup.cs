@@ -48,7 +48,7 @@ public class ClientStartup : MonoBehaviour
             lasttime = Time.time;
             // The worker thread only sets ret and flagTestping; Update makes the Unity calls once
             // it sees the flag.
-            Thread Testping = new Thread(delegate ()
+            Thread probe = new Thread(delegate ()
             {
                 int res=0;
                 // Up to three tries, stopping at the first 0. A result of 1 sets offline mode and
@@ -70,7 +70,7 @@ public class ClientStartup : MonoBehaviour
                 ret = res;
                 flagTestping = true;
             });
-            Testping.Start();
+            probe.Start();
             // Measured right after the thread starts, so it does not include the probe.
             startupTime = (float)System.DateTime.Now.Subtract(InitialController.suBegin).TotalMilliseconds;
             InitialController.initialized = true;

@@ -13,9 +13,9 @@ public class DialogControl : MonoBehaviour
 
     public string filename = "files/mystery1";
 
-    private TextAsset T;
+    private TextAsset textAsset;
 
-    private string[] s;
+    private string[] lines;
 
     public bool hasSecond = false;
 
@@ -31,13 +31,13 @@ public class DialogControl : MonoBehaviour
         }
 
         // Path is relative to a Resources folder and has no extension.
-        this.T = Resources.Load(filename) as TextAsset;
+        this.textAsset = Resources.Load(filename) as TextAsset;
         // Each line is "key;text". Lines without ';' are skipped, text after a second ';' is
         // dropped, and a later duplicate key overwrites an earlier one.
-        this.s = this.T.text.Split('\n');
-        for (int i = 0; i < this.s.Length; i++)
+        this.lines = this.textAsset.text.Split('\n');
+        for (int i = 0; i < this.lines.Length; i++)
         {
-            string[] tempstr = this.s[i].Split(';');
+            string[] tempstr = this.lines[i].Split(';');
             if (tempstr.Length >= 2)
             {
                 ToolsBag.SelfState[tempstr[0]] = tempstr[1];

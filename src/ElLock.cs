@@ -14,7 +14,7 @@ public class ElLock : MonoBehaviour
 
     public GameObject[] PassWords;
     public GameObject errortip;
-    private float lt=-1;
+    private float tipShownTime=-1;
     // Start is called before the first frame update
     void Start()
     {
@@ -23,15 +23,15 @@ public class ElLock : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The error tip, once shown, hides itself after 1 s and brings the digit slots back. lt <
-        // 0 means no timer is running.
-        if(errortip.activeSelf==true && lt<0) {
+        // The error tip, once shown, hides itself after 1 s and brings the digit slots back.
+        // tipShownTime < 0 means no timer is running.
+        if(errortip.activeSelf==true && tipShownTime<0) {
             Debug.Log("进入1");
-            lt=Time.time;
+            tipShownTime=Time.time;
         }
-        if(lt>0&& Time.time-lt>1.0f) {
+        if(tipShownTime>0&& Time.time-tipShownTime>1.0f) {
             Debug.Log("进入了");
-            lt=-1;
+            tipShownTime=-1;
             errortip.SetActive(false);
             for(int i=0; i<PassWords.Length; i++) {
                 PassWords[i].SetActive(true);

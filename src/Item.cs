@@ -71,18 +71,18 @@ public class Item : MonoBehaviour{
         // Activated before loading, so the panel opens even if the sprite fails to load and ends
         // up empty.
         ImageJustShowDetail.SetActive(true);
-        var a = Resources.Load(PicNameOfDetail, typeof(Sprite));
-        Sprite def = null;
+        var asset = Resources.Load(PicNameOfDetail, typeof(Sprite));
+        Sprite sprite = null;
         // Instantiate throws when Resources.Load found nothing; the exception is swallowed and the
         // image gets a null sprite.
         try
         {
-            def = UnityEngine.Object.Instantiate(a) as Sprite;
+            sprite = UnityEngine.Object.Instantiate(asset) as Sprite;
         }
         catch (Exception ex) {
             debuglog += "加载图片资源失败！";
         }
-        ImageJustShowDetail.GetComponent<Image>().sprite = def;
+        ImageJustShowDetail.GetComponent<Image>().sprite = sprite;
         if(ImageJustShowDetail.GetComponent<CanvasGroup>()!=null)
         {
             ImageJustShowDetail.GetComponent<CanvasGroup>().alpha = 1;
@@ -107,17 +107,17 @@ public class Item : MonoBehaviour{
         ImageJustShowDetail.GetComponent<CanvasGroup>().alpha = 1;
         ImageJustShowDetail.GetComponent<CanvasGroup>().interactable = true;
         ImageJustShowDetail.GetComponent<CanvasGroup>().blocksRaycasts = true;
-        var a = Resources.Load(PicNameOfDetail, typeof(Sprite));
-        Sprite def = null;
+        var asset = Resources.Load(PicNameOfDetail, typeof(Sprite));
+        Sprite sprite = null;
         try
         {
-            def = UnityEngine.Object.Instantiate(a) as Sprite;
+            sprite = UnityEngine.Object.Instantiate(asset) as Sprite;
         }
         catch (Exception ex)
         {
             debuglog += "加载图片资源失败！";
         }
-        ImageJustShowDetail.GetComponent<Image>().sprite = def;
+        ImageJustShowDetail.GetComponent<Image>().sprite = sprite;
         GameObject.Find("Canvas").GetComponent<DialogControl>().GetSelfWords(PicNameOfDetail);
     }
     /// <summary>

@@ -62,7 +62,7 @@ public class ItemDetails : MonoBehaviour
     /// </summary>
     public void OnClickItemDetailBPD()
     {
-        CanvasGroup def = parent.GetComponent<CanvasGroup>();
+        CanvasGroup canvasGroup = parent.GetComponent<CanvasGroup>();
         if (parent.name == "MobilePhone"&&!GameTime.gametimelist[10].gamestatus)
         {
             // duration is overwritten, not added, so it always measures from the recorded start.
@@ -76,11 +76,11 @@ public class ItemDetails : MonoBehaviour
             GameTime.gametimelist[11].duration = (float)ts.TotalSeconds;
             GameTime.gametimelist[11].clicks++;
         }
-        if (def != null)
+        if (canvasGroup != null)
         {
-            def.alpha = 0f;
-            def.interactable = false;
-            def.blocksRaycasts = false;
+            canvasGroup.alpha = 0f;
+            canvasGroup.interactable = false;
+            canvasGroup.blocksRaycasts = false;
             // A parent named after a GAME value maps to slot value minus 1, e.g. value 4 uses
             // gametimelist[3]. The start time is looked up by the CanvasGroup's object name, which
             // is the parent.
@@ -89,7 +89,7 @@ public class ItemDetails : MonoBehaviour
                int pos = (int)g;
                 if (!GameTime.gametimelist[pos-1].gamestatus)
                 {
-                    TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart[def.name];
+                    TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart[canvasGroup.name];
                     GameTime.gametimelist[pos-1].duration = (float)ts.TotalSeconds;
                     GameTime.gametimelist[pos-1].clicks++;
                 }

@@ -87,14 +87,14 @@ public class LockBookContoller : MonoBehaviour
                     openBook.SetActive(true);
                     GameObject.Find("MusicControler").GetComponent<MusicControl>().playSoundEffectbn(0);
                     ToolsBag.mysteryissolved["LockBook"]=true;
-                     // tp is this puzzle's play time. templete is measured from the start of the
-                     // whole Scene2Game session and goes into temptime.
-                     TimeSpan  tp=DateTime.Now-AchievementsLoad.allgamestart["LockBook"];
-                     TimeSpan  templete=DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
-                    GameTime.gametimelist[8].duration+=(float)tp.TotalSeconds;
+                     // playTime is measured from this puzzle's start, sceneTime from the start of
+                     // the whole Scene2Game session; sceneTime goes into temptime.
+                     TimeSpan  playTime=DateTime.Now-AchievementsLoad.allgamestart["LockBook"];
+                     TimeSpan  sceneTime=DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
+                    GameTime.gametimelist[8].duration+=(float)playTime.TotalSeconds;
                     GameTime.gametimelist[8].clicks++;   
                     GameTime.gametimelist[8].gamestatus=true; 
-                    GameTime.gametimelist[8].temptime+=(float)templete.TotalSeconds;
+                    GameTime.gametimelist[8].temptime+=(float)sceneTime.TotalSeconds;
                 }
             }
         }
@@ -168,8 +168,8 @@ public class LockBookContoller : MonoBehaviour
         // Time and a click are added only while the puzzle is unsolved. After a solve, the stats
         // recorded in Update stay as they are.
         if(GameTime.gametimelist[8].gamestatus==false) {
-            TimeSpan  tp=DateTime.Now-AchievementsLoad.allgamestart["LockBook"];
-            GameTime.gametimelist[8].duration+=(float)tp.TotalSeconds;
+            TimeSpan  playTime=DateTime.Now-AchievementsLoad.allgamestart["LockBook"];
+            GameTime.gametimelist[8].duration+=(float)playTime.TotalSeconds;
             GameTime.gametimelist[8].clicks++;
         }        
         LB.SetActive(false);

@@ -147,12 +147,12 @@ public class LockGame1 : MonoBehaviour
             // The achievement popup hides itself after 1.5 s through SetAlpha.
             Invoke("SetAlpha",1.5f);
             AchievementsLoad.myachievements["wajue"]="true"; 
-                    TimeSpan  tp=DateTime.Now-AchievementsLoad.allgamestart["LockTresure"];
-                     TimeSpan  templete=DateTime.Now - AchievementsLoad.allgamestart["Scene1Game"];
-            GameTime.gametimelist[2].duration+=(float)tp.TotalSeconds;
+                    TimeSpan  playTime=DateTime.Now-AchievementsLoad.allgamestart["LockTresure"];
+                     TimeSpan  sceneTime=DateTime.Now - AchievementsLoad.allgamestart["Scene1Game"];
+            GameTime.gametimelist[2].duration+=(float)playTime.TotalSeconds;
             GameTime.gametimelist[2].clicks++;   
             GameTime.gametimelist[2].gamestatus=true; 
-            GameTime.gametimelist[2].temptime+=(float)templete.TotalSeconds;
+            GameTime.gametimelist[2].temptime+=(float)sceneTime.TotalSeconds;
             // Saving happens only once a chapter number of at least 1 is set.
             if(SLControl.chapternum>=1) {
             SLControl.SaveFile();
@@ -265,8 +265,8 @@ public class LockGame1 : MonoBehaviour
     //返回按钮
     public void OnClickReturnBack() {
         if(GameTime.gametimelist[2].gamestatus==false) {
-            TimeSpan  tp=DateTime.Now-AchievementsLoad.allgamestart["LockTresure"];
-            GameTime.gametimelist[2].duration+=(float)tp.TotalSeconds;
+            TimeSpan  playTime=DateTime.Now-AchievementsLoad.allgamestart["LockTresure"];
+            GameTime.gametimelist[2].duration+=(float)playTime.TotalSeconds;
             GameTime.gametimelist[2].clicks++;
         }
         this.gameObject.SetActive(false);

@@ -56,12 +56,12 @@ public class Mystery : MonoBehaviour {
                     if(mysteryNext!=null)
                     {
                         mysteryNext.SetActive(true);
-                        CanvasGroup def= mysteryNext.GetComponent<CanvasGroup>();
-                        if (def != null)
+                        CanvasGroup canvasGroup= mysteryNext.GetComponent<CanvasGroup>();
+                        if (canvasGroup != null)
                         {
-                            def.alpha = 1f;
-                            def.blocksRaycasts = true;
-                            def.interactable = true;
+                            canvasGroup.alpha = 1f;
+                            canvasGroup.blocksRaycasts = true;
+                            canvasGroup.interactable = true;
                         }
                     }
                     // The key tool is used up; when istool is set, this object's own ToolImage is
@@ -72,9 +72,9 @@ public class Mystery : MonoBehaviour {
                     ToolsBag.curTools = "";
                     if (istool)
                     {
-                        ToolImage tmpimg = this.GetComponent<ToolImage>();
-                        if(tmpimg!=null)
-                            ToolsBag.AddTool(tmpimg.name, tmpimg.cnName, tmpimg.fileName);
+                        ToolImage toolImage = this.GetComponent<ToolImage>();
+                        if(toolImage!=null)
+                            ToolsBag.AddTool(toolImage.name, toolImage.cnName, toolImage.fileName);
                     }
   
                     ToolsBag.mysteryissolved[GameName] = true;
@@ -99,12 +99,12 @@ public class Mystery : MonoBehaviour {
                     if (mysteryNext != null)
                     {
                         mysteryNext.SetActive(true);
-                        CanvasGroup def = mysteryNext.GetComponent<CanvasGroup>();
-                        if (def != null)
+                        CanvasGroup canvasGroup = mysteryNext.GetComponent<CanvasGroup>();
+                        if (canvasGroup != null)
                         {
-                            def.alpha = 1f;
-                            def.blocksRaycasts = true;
-                            def.interactable = true;
+                            canvasGroup.alpha = 1f;
+                            canvasGroup.blocksRaycasts = true;
+                            canvasGroup.interactable = true;
                         }
                     }
                     ToolsBag.RemoveTool(keyToolname);
@@ -114,9 +114,9 @@ public class Mystery : MonoBehaviour {
                     ToolsBag.curTools = "";
                     if (istool)
                     {
-                        ToolImage tmpimg = this.GetComponent<ToolImage>();
-                        if (tmpimg != null)
-                            ToolsBag.AddTool(tmpimg.name, tmpimg.cnName, tmpimg.fileName);
+                        ToolImage toolImage = this.GetComponent<ToolImage>();
+                        if (toolImage != null)
+                            ToolsBag.AddTool(toolImage.name, toolImage.cnName, toolImage.fileName);
                     }
                     this.gameObject.SetActive(false);
                 }

@@ -32,14 +32,14 @@ public class PCpassword : MonoBehaviour {
         {
             ToolsBag.PCLocked = false;
             ToolsBag.mysteryissolved["Computer"] = true;
-            TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart["Computer"];
-            TimeSpan tstemp = DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
+            TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart["Computer"];
+            TimeSpan sceneTime = DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
             // Here duration is added to, while ItemDetails overwrites it when the panel is closed
             // before solving.
-            GameTime.gametimelist[11].duration += (float)ts.TotalSeconds;
+            GameTime.gametimelist[11].duration += (float)playTime.TotalSeconds;
             GameTime.gametimelist[11].clicks ++ ;
             GameTime.gametimelist[11].gamestatus = true;
-            GameTime.gametimelist[11].temptime += (float)tstemp.TotalSeconds;
+            GameTime.gametimelist[11].temptime += (float)sceneTime.TotalSeconds;
             inputerror.SetActive(false);
             desktop.SetActive(true);
             GameObject.Find("Canvas").GetComponent<DialogControl>().GetSelfWords(desktop.name);

@@ -357,9 +357,9 @@ public class SLControl : MonoBehaviour
         string firstFilePath = string.Format("{0}/start.txt", Application.persistentDataPath);
         string path = string.Format("{0}/save{1}.sav", Application.persistentDataPath, 1);
 
-        StreamReader firstsw = File.OpenText(firstFilePath);
-        string infoStr = firstsw.ReadToEnd();
-        firstsw.Close();
+        StreamReader firstsr = File.OpenText(firstFilePath);
+        string infoStr = firstsr.ReadToEnd();
+        firstsr.Close();
         cloudfilestring[0] = infoStr;
 
         for (int i = 1; i < 5; i++)
@@ -373,10 +373,10 @@ public class SLControl : MonoBehaviour
                 sw2.Close();
                 continue;
             }
-            StreamReader sw = File.OpenText(path);
-            infoStr = sw.ReadToEnd();
+            StreamReader sr = File.OpenText(path);
+            infoStr = sr.ReadToEnd();
             cloudfilestring[i] = infoStr;
-            sw.Close();
+            sr.Close();
         }
         return cloudfilestring;
 

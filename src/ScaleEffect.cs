@@ -45,22 +45,22 @@ public class ScaleEffect : MonoBehaviour {
         }
         else if(start &&moving && (Time.time-ltime)<(dultime+0.1f)*(60*Time.deltaTime))
         {
-            CanvasGroup def= effectObject.GetComponent<CanvasGroup>();
-            if(def==null)
+            CanvasGroup canvasGroup= effectObject.GetComponent<CanvasGroup>();
+            if(canvasGroup==null)
             {
                 effectObject.AddComponent<CanvasGroup>();
-                def = effectObject.GetComponent<CanvasGroup>();
+                canvasGroup = effectObject.GetComponent<CanvasGroup>();
             }
-            if (def != null)
+            if (canvasGroup != null)
             {
                 // Input stays off while the panel grows so it cannot be clicked mid-animation.
-                def.interactable = false;
-                def.blocksRaycasts = false;
+                canvasGroup.interactable = false;
+                canvasGroup.blocksRaycasts = false;
             }
-            Image tmp = effectObject.GetComponent<Image>();
-            if (tmp != null)
+            Image image = effectObject.GetComponent<Image>();
+            if (image != null)
             {
-                tmp.raycastTarget = false;
+                image.raycastTarget = false;
             }
             effectObject.transform.localPosition = Vector3.MoveTowards(effectObject.transform.localPosition, oripos, mvspeed);
             if (effectObject.transform.localScale.x <= slspeed)
@@ -71,14 +71,14 @@ public class ScaleEffect : MonoBehaviour {
             }
             else
             {
-                if (def != null)
+                if (canvasGroup != null)
                 {
-                    def.interactable = true;
-                    def.blocksRaycasts = true;
+                    canvasGroup.interactable = true;
+                    canvasGroup.blocksRaycasts = true;
                 }
-                if (tmp != null)
+                if (image != null)
                 {
-                    tmp.raycastTarget = true;
+                    image.raycastTarget = true;
                 }
                 MaskIm.SetActive(false);
             }

@@ -19,8 +19,8 @@ public class TeachDialog : MonoBehaviour
     void Awake()
     {
         messages = new Dictionary<int, string>();
-        TextAsset T = Resources.Load(filename) as TextAsset;
-        foreach (string line in T.text.Split('\n'))
+        TextAsset textAsset = Resources.Load(filename) as TextAsset;
+        foreach (string line in textAsset.text.Split('\n'))
         {
             string[] tempstr = line.Split(';');
             int n;

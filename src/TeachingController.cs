@@ -39,7 +39,7 @@ public class TeachingController : MonoBehaviour
     private bool isTeachDeskOpen;
     private bool isTeachDeskDetial;//是否教学点击桌子中的照片
 
-    private bool flag;
+    private bool doorOpenShown;
 
 
     public bool isDrag;
@@ -78,14 +78,14 @@ public class TeachingController : MonoBehaviour
         }
         // Fires once, on the first frame the closed door is inactive. It shows message 13 and ends
         // the drag hint.
-        if(!flag)
+        if(!doorOpenShown)
         {
             if(!doorclosed.activeSelf)
             {
                 teachDialog.OpenShowMultiMessage(13);
                 isDrag = false;
                 finger.SetActive(false);
-                flag = true;
+                doorOpenShown = true;
             }
         }
         

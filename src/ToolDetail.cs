@@ -36,7 +36,7 @@ public class ToolDetail : MonoBehaviour {
 
     private void FixedUpdate()
     {
-        Image di = tdi.GetComponent<Image>();
+        Image image = tdi.GetComponent<Image>();
 
         // Opens on the rising edge of showdetailyes: the image starts at the clicked slot at scale
         // 0.1 and grows to full size.
@@ -57,7 +57,7 @@ public class ToolDetail : MonoBehaviour {
             ltime = Time.time;
             // Clicks are blocked during the zoom so the closing click on the image cannot fire too
             // early.
-            if (di != null) di.raycastTarget = false;
+            if (image != null) image.raycastTarget = false;
         }
         else if (isactive == true && ToolsBag.showdetailyes == false)
         {
@@ -74,7 +74,7 @@ public class ToolDetail : MonoBehaviour {
             }
             else
             {
-                if (di != null) di.raycastTarget = true;
+                if (image != null) image.raycastTarget = true;
             }
         }
     }

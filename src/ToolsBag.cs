@@ -84,8 +84,8 @@ public class ToolsBag : MonoBehaviour {
         // Slot i sits on page i/5; slot names are used to map a button back to its item index.
         for (int i = 0; i < 15; i++) // 因为这个工具栏一页是5个，有三页一共15格。
         {
-            string pageP = "ToolSlot"  + (i + 1);
-            toolsList.Add(GameObject.Find(pageP));
+            string slotName = "ToolSlot"  + (i + 1);
+            toolsList.Add(GameObject.Find(slotName));
         }
 
         pages[0].SetActive(true);
@@ -292,12 +292,12 @@ public class ToolsBag : MonoBehaviour {
     /// </summary>
     public static void setImage(Image image, string picName)
     {
-        Object ob = Resources.Load(picName, typeof(Sprite));
+        Object asset = Resources.Load(picName, typeof(Sprite));
 
         Sprite sprite = null;
         try
         {
-            sprite = Instantiate(ob) as Sprite;
+            sprite = Instantiate(asset) as Sprite;
         }
         catch (System.Exception)
         {

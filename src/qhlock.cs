@@ -21,7 +21,7 @@ public class qhlock : MonoBehaviour
     public GameObject[] PassWords;
     public GameObject succeedobj;
     public GameObject errortip;
-    private float lt=-1;
+    private float tipShownTime=-1;
     // Start is called before the first frame update
     void Start()
     {
@@ -31,15 +31,15 @@ public class qhlock : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The error tip auto-hides after 1 s and the digit slots reappear. lt < 0 means no timer
-        // is running.
-        if(errortip.activeSelf==true && lt<0) {
+        // The error tip auto-hides after 1 s and the digit slots reappear. tipShownTime < 0 means
+        // no timer is running.
+        if(errortip.activeSelf==true && tipShownTime<0) {
             Debug.Log("进入1");
-            lt=Time.time;
+            tipShownTime=Time.time;
         }
-        if(lt>0&& Time.time-lt>1.0f) {
+        if(tipShownTime>0&& Time.time-tipShownTime>1.0f) {
             Debug.Log("进入了");
-            lt=-1;
+            tipShownTime=-1;
             errortip.SetActive(false);
             for(int i=0; i<PassWords.Length; i++) {
                 PassWords[i].SetActive(true);

@@ -760,21 +760,21 @@ namespace Client
 			//返回==>Json存档数组, 将json解析到用户存档中, 清除本地信息
 			if (response == null) return;
 			try {
-				var _response = JsonConvert.DeserializeObject<SynInfo>(response);
+				var synInfo = JsonConvert.DeserializeObject<SynInfo>(response);
 				
 				writeUser(new User() { 
-					uuid = _response.uuid,
-					pNumber = _response.pNumber,
-					lastLoginDate = _response.lastLoginDate,
-					totalPlayTime = _response.totalPlayTime });
+					uuid = synInfo.uuid,
+					pNumber = synInfo.pNumber,
+					lastLoginDate = synInfo.lastLoginDate,
+					totalPlayTime = synInfo.totalPlayTime });
 				// 存档
-                if(_response.saves != null) {
-					SLControl.CloudFileRead(_response.saves.ToArray());
+                if(synInfo.saves != null) {
+					SLControl.CloudFileRead(synInfo.saves.ToArray());
 					SLControl.Firstinthisdevice = false;
 				}
 				// 成就
-                if(_response.achievement != null) {
-					AchievementsLoad.SetAchi(_response.achievement.ToDictionary());
+                if(synInfo.achievement != null) {
+					AchievementsLoad.SetAchi(synInfo.achievement.ToDictionary());
 
 				}
 
@@ -803,14 +803,14 @@ namespace Client
 			ach.ParseDictionary(AchievementsLoad.GetAchi());
 			synInfo.achievement = ach;
 			// 数据
-			string JSONnfo = JsonConvert.SerializeObject(synInfo);// 序列化
+			string json = JsonConvert.SerializeObject(synInfo);// 序列化
 
 			bool reachable = true;
 			if (Application.internetReachability == NetworkReachability.NotReachable)
 			{
 				reachable = false;
 			}
-			string response = Client.PostRequest(Client.GetURL(Client.URLTYPE.WRITESAVE, null, null), JSONnfo, reachable);
+			string response = Client.PostRequest(Client.GetURL(Client.URLTYPE.WRITESAVE, null, null), json, reachable);
 
 			if (response == null)
 			{
@@ -871,8 +871,8 @@ namespace Client
 			}
 			
 			// 发送验证码  
-			string JSONnfo = JsonConvert.SerializeObject(reqParams);// 序列化
-			string response = Client.PostRequest(Client.GetURL(Client.URLTYPE.IDFMSGCODE, null, null), JSONnfo, reachable);
+			string json = JsonConvert.SerializeObject(reqParams);// 序列化
+			string response = Client.PostRequest(Client.GetURL(Client.URLTYPE.IDFMSGCODE, null, null), json, reachable);
 			if (response == null)
 			{
 				return rt;
