@@ -134,13 +134,9 @@ public class BinaryLockController : MonoBehaviour
 
     private int Count()
     {
-        int res = 0;
-
         // Switch 1 is the most significant bit. For example, switches on/off/on/on give 8+0+2+1 =
         // 11.
-        res = data[0] * 8 + data[1] * 4 + data[2] * 2 + data[3];
-
-        return res;
+        return data[0] * 8 + data[1] * 4 + data[2] * 2 + data[3];
     }
 
     public void ReturnBack()

@@ -188,7 +188,7 @@ public class ClientStartup : MonoBehaviour
     }
     private void CheckForConnection()
     {
-        Debug.Log("offlinemod before startup: " + Client.Client.offlineMod.ToString());
+        Debug.Log("offlinemod before startup: " + Client.Client.offlineMod);
         Client.Client.startup();        
         // All panels are hidden first; then only those matching ret and the user file are shown.
         offline.SetActive(false);

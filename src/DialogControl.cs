@@ -23,11 +23,11 @@ public class DialogControl : MonoBehaviour
     {
         if (SLControl.firstPlay == 1)
         {
-            this.dialog.gameObject.SetActive(true);
+            this.dialog.SetActive(true);
         }
         else
         {
-            dialog.gameObject.SetActive(false);
+            dialog.SetActive(false);
         }
 
         // Path is relative to a Resources folder and has no extension.
@@ -64,7 +64,7 @@ public class DialogControl : MonoBehaviour
             txt.text = "这张床上为什么会有个本子，我或许可以先看看上面写了什么。";
             return;
         }
-        dialog.gameObject.SetActive(false);
+        dialog.SetActive(false);
     }
     //传入字符串，返回对话内容，设置框体可显示
     public void GetSelfWords(string keyname)

@@ -64,8 +64,7 @@ public class ElLock : MonoBehaviour
 
             // The chtime achievement stores total seconds as a string. This adds the time elapsed
             // since saveTime to it.
-            string p=(float.Parse(AchievementsLoad.myachievements["chtime"])+Time.time-AchievementsLoad.saveTime).ToString();
-            AchievementsLoad.myachievements["chtime"]=p;
+            AchievementsLoad.myachievements["chtime"]=(float.Parse(AchievementsLoad.myachievements["chtime"])+Time.time-AchievementsLoad.saveTime).ToString();
             AchievementsLoad.myachievements["childhood"]="true";
             // Saves and syncs progress to the server before the chapter counter moves on.
             if(SLControl.chapternum>=1) {

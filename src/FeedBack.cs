@@ -153,7 +153,7 @@ public class FeedBack : MonoBehaviour
                     // persistentDataPath, not from the chosen path, so that file must exist by
                     // then.
                     TextureUtility.ScalePoint(texture, 480, 360);
-                    ScreenShootPic.texture = (TextureUtility.LoadTexture(Application.persistentDataPath + "/proof.png"));
+                    ScreenShootPic.texture = TextureUtility.LoadTexture(Application.persistentDataPath + "/proof.png");
                     fbd.base64img = ImgToBase64String(Application.persistentDataPath + "/proof.png");
                 }
                 else
@@ -177,13 +177,12 @@ public class FeedBack : MonoBehaviour
 
     public string ImgToBase64String(string path)
     {
-        using (FileStream StreamForRead = new FileStream(@path, FileMode.Open,FileAccess.Read))
+        using (FileStream stream = new FileStream(path, FileMode.Open,FileAccess.Read))
         {
             // Reads the whole file in one call; a file over int range could not be cast safely.
-            byte[] buff = new byte[StreamForRead.Length];
-            StreamForRead.Read(buff,0, (int)StreamForRead.Length);
-            string PictureForEncode = Convert.ToBase64String(buff);
-            return PictureForEncode;
+            byte[] buff = new byte[stream.Length];
+            stream.Read(buff,0, (int)stream.Length);
+            return Convert.ToBase64String(buff);
         }
     }
 

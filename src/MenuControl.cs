@@ -109,9 +109,8 @@ public class MenuControl : MonoBehaviour
             // Time.time 300 and saveTime 250 becomes "170".
             if (AchievementsLoad.myachievements["childhood"] == "false")
             {
-                string tempstr = (float.Parse(AchievementsLoad.myachievements["chtime"])
+                AchievementsLoad.myachievements["chtime"] = (float.Parse(AchievementsLoad.myachievements["chtime"])
                     + Time.time - AchievementsLoad.saveTime).ToString();
-                AchievementsLoad.myachievements["chtime"] = tempstr;
             }
 
             // Entries 0–5 are this chapter's games. Every unfinished one is charged the time since
@@ -130,9 +129,8 @@ public class MenuControl : MonoBehaviour
         {
             if (AchievementsLoad.myachievements["university"] == "false")
             {
-                string tempstr = (float.Parse(AchievementsLoad.myachievements["untime"])
+                AchievementsLoad.myachievements["untime"] = (float.Parse(AchievementsLoad.myachievements["untime"])
                     + Time.time - AchievementsLoad.saveTime).ToString();
-                AchievementsLoad.myachievements["untime"] = tempstr;
             }
             // Entries 6–13 belong to chapter 2 and are all timed from Scene2Game.
             for (int i = 6; i < 14; i++)
@@ -185,9 +183,8 @@ public class MenuControl : MonoBehaviour
             SLControl.SaveFile();
             ToolsBag.mysteryissolved["Chapter2"] = true;
 
-            string tempstr = (float.Parse(AchievementsLoad.myachievements["untime"])
+            AchievementsLoad.myachievements["untime"] = (float.Parse(AchievementsLoad.myachievements["untime"])
                     + Time.time - AchievementsLoad.saveTime).ToString();
-            AchievementsLoad.myachievements["untime"] = tempstr;
             AchievementsLoad.myachievements["university"] = "true";
             AchievementsLoad.SaveAchi();
 

@@ -22,7 +22,7 @@ public class PCpassword : MonoBehaviour {
 		if(ToolsBag.mysteryissolved.ContainsKey("Computer")&&ToolsBag.mysteryissolved["Computer"])
         {
             inputerror.SetActive(false);
-            loginpart.gameObject.SetActive(false);
+            loginpart.SetActive(false);
             desktop.SetActive(true);
         }
 	}
@@ -43,7 +43,7 @@ public class PCpassword : MonoBehaviour {
             inputerror.SetActive(false);
             desktop.SetActive(true);
             GameObject.Find("Canvas").GetComponent<DialogControl>().GetSelfWords(desktop.name);
-            loginpart.gameObject.SetActive(false);
+            loginpart.SetActive(false);
         }
         else
         {

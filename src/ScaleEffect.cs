@@ -26,7 +26,7 @@ public class ScaleEffect : MonoBehaviour {
 	}
     private void Start()
     {
-        oripos = effectObject.transform.transform.localPosition;
+        oripos = effectObject.transform.localPosition;
         MaskIm.SetActive(false);
     }
 

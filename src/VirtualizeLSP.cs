@@ -96,7 +96,7 @@ public class VirtualizeLSP : MonoBehaviour
                 this.lastTime = Time.time;
                 this.showval += 1;
                 // "#00" gives at least two digits, so 5 shows as "05% ".
-                this.loading.text = ((float)showval).ToString("#00") + "% ";
+                this.loading.text = showval.ToString("#00") + "% ";
                 this.slider.value = showval / 100;
             }
             else
@@ -105,7 +105,7 @@ public class VirtualizeLSP : MonoBehaviour
                 {
                     this.lastTime = Time.time;
                     this.showval += 1;
-                    this.loading.text = ((float)showval).ToString("#00") + "% ";
+                    this.loading.text = showval.ToString("#00") + "% ";
                     this.slider.value = showval / 100;
                 }
             }

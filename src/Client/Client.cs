@@ -175,8 +175,8 @@ namespace Client
 			}
 
 			// 配置信息：设置serverIP和serverPort，当前serverIP存在'\r'，需要处理
-			Client.serverIp = config["ip"].ToString();
-			Client.serverPort = config["port"].ToString();
+			Client.serverIp = config["ip"];
+			Client.serverPort = config["port"];
 
 			isInitial = true;
 
@@ -325,7 +325,7 @@ namespace Client
 
 		static System.Diagnostics.Stopwatch stopwatch = new System.Diagnostics.Stopwatch();// 计时器
 		static private float GetWatchTime(){
-			return (float)Client.stopwatch.Elapsed.TotalMilliseconds / 1f;
+			return (float)Client.stopwatch.Elapsed.TotalMilliseconds;
 		}
 
         #endregion
