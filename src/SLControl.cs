@@ -60,7 +60,6 @@ public class SLControl : MonoBehaviour
         StreamReader sr1 = new StreamReader(path);
         string firstline = sr1.ReadToEnd();
         sr1.Close();
-        sr1.Close();
         // start.txt is one line "chapter;bgVolume;effectVolume;sayUpdate;". A file with fewer than
         // three fields throws on cnstr[1] or cnstr[2], and one with fewer than four throws on
         // cnstr[3].
@@ -74,11 +73,6 @@ public class SLControl : MonoBehaviour
         {
             bgMusicVolume = 1.0f;
         }
-        if (!float.TryParse(cnstr[2], out yxMusicVolume))
-        {
-            yxMusicVolume = 0.7f;
-        }
-
         if (!float.TryParse(cnstr[2], out yxMusicVolume))
         {
             yxMusicVolume = 0.7f;
@@ -416,7 +410,6 @@ public class SLControl : MonoBehaviour
 
         StreamReader sr1 = new StreamReader(path);
         string firstline = sr1.ReadToEnd();
-        sr1.Close();
         sr1.Close();
         string[] splitStr1 = firstline.Split(new char[] { '\n' });
         string[] cnstr = splitStr1[0].Split(new char[] { ';' });
