@@ -30,7 +30,7 @@ public class CrashCatch : MonoBehaviour
             stack = stackTrace;
             Client.Client.commitBaseData(new BaseData
             {
-                optype=1
+                optype=(int)Client.Client.OPCODE.CRASH
             });
         }
     }
