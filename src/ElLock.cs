@@ -41,7 +41,7 @@ public class ElLock : MonoBehaviour
     private void playSoundEffect(int i) {
         GameObject.Find("MusicControler").GetComponent<MusicControl>().playSoundEffectbn(i);
     }
-    private void isSuccess()
+    private void CheckPassword()
     {
         // If the lock was already solved, a correct code only returns to chapter selection. The
         // scratch card is not needed again, and progress is not advanced a second time.
@@ -111,7 +111,7 @@ public class ElLock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -125,7 +125,7 @@ public class ElLock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -139,7 +139,7 @@ public class ElLock : MonoBehaviour
         }
          else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -153,7 +153,7 @@ public class ElLock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -167,7 +167,7 @@ public class ElLock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -181,7 +181,7 @@ public class ElLock : MonoBehaviour
         }
        else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -195,7 +195,7 @@ public class ElLock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -209,7 +209,7 @@ public class ElLock : MonoBehaviour
         }
          else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -223,7 +223,7 @@ public class ElLock : MonoBehaviour
         }
        else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -237,13 +237,13 @@ public class ElLock : MonoBehaviour
         }       
         else
         {
-             isSuccess();
+             CheckPassword();
         }  
     }
 
     public void OnClickButtonEnter(){
         playSoundEffect(10);
-        isSuccess();
+        CheckPassword();
     }
 
 

@@ -105,8 +105,8 @@ public class FourDoorControl : MonoBehaviour
             // marked, and none are cleared here.
             for (int i = 0; i < 6; i++)
             {
-                string gamest = Enum.GetName(typeof(GAME), i + 1);
-                if (ToolsBag.mysteryissolved[gamest])
+                string gameName = Enum.GetName(typeof(GAME), i + 1);
+                if (ToolsBag.mysteryissolved[gameName])
                 {
                     GameTime.gametimelist[i].gamestatus = true;
                 }
@@ -131,8 +131,8 @@ public class FourDoorControl : MonoBehaviour
             // Chapter 2 covers GAME values 7 to 14, which are indices 6 to 13.
             for (int i = 6; i < 14; i++)
             {
-                string gamest = Enum.GetName(typeof(GAME), i + 1);
-                if (ToolsBag.mysteryissolved[gamest])
+                string gameName = Enum.GetName(typeof(GAME), i + 1);
+                if (ToolsBag.mysteryissolved[gameName])
                 {
                     GameTime.gametimelist[i].gamestatus = true;
                 }

@@ -17,8 +17,8 @@ public class GameTimeController : MonoBehaviour
         {
             for (int i = 0; i < 6; i++)
             {
-                string gamest = Enum.GetName(typeof(GAME), i + 1);
-                if (ToolsBag.mysteryissolved[gamest] == true)
+                string gameName = Enum.GetName(typeof(GAME), i + 1);
+                if (ToolsBag.mysteryissolved[gameName] == true)
                 {
                     GameTime.gametimelist[i].gamestatus = true;
                 }
@@ -30,8 +30,8 @@ public class GameTimeController : MonoBehaviour
         {
             for (int i = 6; i < 14; i++)
             {
-                string gamest = Enum.GetName(typeof(GAME), (i + 1));
-                if (ToolsBag.mysteryissolved[gamest] == true)
+                string gameName = Enum.GetName(typeof(GAME), (i + 1));
+                if (ToolsBag.mysteryissolved[gameName] == true)
                 {
                     GameTime.gametimelist[i].gamestatus = true;
                 }

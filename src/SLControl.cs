@@ -58,12 +58,12 @@ public class SLControl : MonoBehaviour
             WriteCnBack();
         }
         StreamReader sr1 = new StreamReader(path);
-        string firstline = sr1.ReadToEnd();
+        string content = sr1.ReadToEnd();
         sr1.Close();
         // start.txt is one line "chapter;bgVolume;effectVolume;sayUpdate;". A file with fewer than
         // three fields throws on cnstr[1] or cnstr[2], and one with fewer than four throws on
         // cnstr[3].
-        string[] splitStr1 = firstline.Split(new char[] { '\n' });
+        string[] splitStr1 = content.Split(new char[] { '\n' });
         string[] cnstr = splitStr1[0].Split(new char[] { ';' });
         if (!int.TryParse(cnstr[0], out chapternum))
         {
@@ -147,60 +147,60 @@ public class SLControl : MonoBehaviour
             userid = firstline[0];
             username = firstline[1];
 
-            string[] secondline;
-            string[] thirdline;
+            string[] fields;
+            string[] toolFields;
             for (int j = 1; j < splitStr.Length; j++)
             {
-                secondline = splitStr[j].Split(new char[] { ';' });
+                fields = splitStr[j].Split(new char[] { ';' });
                 if (j == 1)
                 {
-                    if (!float.TryParse(secondline[0], out AccumulatedTime))
+                    if (!float.TryParse(fields[0], out AccumulatedTime))
                     {
                         AccumulatedTime = 0;
                     }
-                    // Line 1 must hold a ';'; otherwise secondline[1] throws.
-                    scenename = secondline[1];
+                    // Line 1 must hold a ';'; otherwise fields[1] throws.
+                    scenename = fields[1];
                     continue;
                 }
                 else if (j == 2)
                 {
-                    for (int i = 1; i < secondline.Length; i++)
+                    for (int i = 1; i < fields.Length; i++)
                     {
-                        if (secondline[i] != "\n" && !string.IsNullOrWhiteSpace(secondline[i]))
+                        if (fields[i] != "\n" && !string.IsNullOrWhiteSpace(fields[i]))
                         {
                             // The indexer also adds keys not preset by ToolsBag.initial.
-                            ToolsBag.mysteryissolved[secondline[i]] = true;
+                            ToolsBag.mysteryissolved[fields[i]] = true;
                         }
                     }
                     continue;
                 }
                 else if (j == 3)
                 {
-                    for (int i = 1; i < secondline.Length; i++)
+                    for (int i = 1; i < fields.Length; i++)
                     {
-                        thirdline = secondline[i].Split(new char[] { ',' });
-                        if (thirdline.Length >= 3)
+                        toolFields = fields[i].Split(new char[] { ',' });
+                        if (toolFields.Length >= 3)
                         {
                             // Items are re-added in file order, so the toolbar slot order is
                             // restored.
-                            ToolsBag.AddTool(thirdline[0], thirdline[1], thirdline[2]);
+                            ToolsBag.AddTool(toolFields[0], toolFields[1], toolFields[2]);
                         }
                     }
                     continue;
                 }
                 else if (j == 4)
                 {
-                    for (int i = 1; i < secondline.Length; i++)
+                    for (int i = 1; i < fields.Length; i++)
                     {
                         // The same key on line 4 twice is accepted; the indexer path avoids a
                         // duplicate-key throw.
-                        if (VanishedTools.ContainsKey(secondline[i]))
+                        if (VanishedTools.ContainsKey(fields[i]))
                         {
-                            VanishedTools[secondline[i]] = false;
+                            VanishedTools[fields[i]] = false;
                         }
                         else
                         {
-                            VanishedTools.Add(secondline[i], false);
+                            VanishedTools.Add(fields[i], false);
                         }
                     }
                     continue;
@@ -409,9 +409,9 @@ public class SLControl : MonoBehaviour
         }
 
         StreamReader sr1 = new StreamReader(path);
-        string firstline = sr1.ReadToEnd();
+        string content = sr1.ReadToEnd();
         sr1.Close();
-        string[] splitStr1 = firstline.Split(new char[] { '\n' });
+        string[] splitStr1 = content.Split(new char[] { '\n' });
         string[] cnstr = splitStr1[0].Split(new char[] { ';' });
         if (!int.TryParse(cnstr[0], out chapternum))
         {

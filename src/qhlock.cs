@@ -49,7 +49,7 @@ public class qhlock : MonoBehaviour
     private void playSoundEffect(int i) {
         GameObject.Find("MusicControler").GetComponent<MusicControl>().playSoundEffectbn(i);
     }
-    private void isSuccess()
+    private void CheckPassword()
     {
         if(key==password)
         {
@@ -94,7 +94,7 @@ public class qhlock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -108,7 +108,7 @@ public class qhlock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -122,7 +122,7 @@ public class qhlock : MonoBehaviour
         }
          else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -136,7 +136,7 @@ public class qhlock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -150,7 +150,7 @@ public class qhlock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -164,7 +164,7 @@ public class qhlock : MonoBehaviour
         }
        else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -178,7 +178,7 @@ public class qhlock : MonoBehaviour
         }
         else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -192,7 +192,7 @@ public class qhlock : MonoBehaviour
         }
          else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -206,7 +206,7 @@ public class qhlock : MonoBehaviour
         }
        else
         {
-             isSuccess();
+             CheckPassword();
         }
     }
 
@@ -220,13 +220,13 @@ public class qhlock : MonoBehaviour
         }       
         else
         {
-             isSuccess();
+             CheckPassword();
         }  
     }
 
     public void OnClickButtonEnter(){
         playSoundEffect(10);
-        isSuccess();
+        CheckPassword();
     }
 
 
