@@ -14,7 +14,7 @@ public class VirtualizeLSP : MonoBehaviour
     /// 异步加载场景
     /// </summary>
     AsyncOperation asyncOperation;
-    AsyncOperation asyunload;
+    AsyncOperation asyncUnload;
 
     /// <summary>
     /// 展示文本框
