@@ -66,14 +66,14 @@ public class ItemDetails : MonoBehaviour
         if (parent.name == "MobilePhone"&&!GameTime.gametimelist[10].gamestatus)
         {
             // duration is overwritten, not added, so it always measures from the recorded start.
-            TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart["PhoneLock"];
-            GameTime.gametimelist[10].duration = (float)ts.TotalSeconds;
+            TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart["PhoneLock"];
+            GameTime.gametimelist[10].duration = (float)playTime.TotalSeconds;
             GameTime.gametimelist[10].clicks++ ;
         }
         if (parent.name == "Computer" && !GameTime.gametimelist[11].gamestatus)
         {
-            TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart["Computer"];
-            GameTime.gametimelist[11].duration = (float)ts.TotalSeconds;
+            TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart["Computer"];
+            GameTime.gametimelist[11].duration = (float)playTime.TotalSeconds;
             GameTime.gametimelist[11].clicks++;
         }
         if (canvasGroup != null)
@@ -89,8 +89,8 @@ public class ItemDetails : MonoBehaviour
                int pos = (int)g;
                 if (!GameTime.gametimelist[pos-1].gamestatus)
                 {
-                    TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart[canvasGroup.name];
-                    GameTime.gametimelist[pos-1].duration = (float)ts.TotalSeconds;
+                    TimeSpan playTime = DateTime.Now - AchievementsLoad.allgamestart[canvasGroup.name];
+                    GameTime.gametimelist[pos-1].duration = (float)playTime.TotalSeconds;
                     GameTime.gametimelist[pos-1].clicks++;
                 }
                 

@@ -119,8 +119,8 @@ public class MenuControl : MonoBehaviour
             {
                 if (GameTime.gametimelist[i].gamestatus == false)
                 {
-                    TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart["Scene1Game"];
-                    GameTime.gametimelist[i].temptime += (float)(ts.TotalSeconds);
+                    TimeSpan sceneTime = DateTime.Now - AchievementsLoad.allgamestart["Scene1Game"];
+                    GameTime.gametimelist[i].temptime += (float)(sceneTime.TotalSeconds);
                 }
             }
 
@@ -137,8 +137,8 @@ public class MenuControl : MonoBehaviour
             {
                 if (GameTime.gametimelist[i].gamestatus == false)
                 {
-                    TimeSpan ts = DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
-                    GameTime.gametimelist[i].temptime += (float)(ts.TotalSeconds);
+                    TimeSpan sceneTime = DateTime.Now - AchievementsLoad.allgamestart["Scene2Game"];
+                    GameTime.gametimelist[i].temptime += (float)(sceneTime.TotalSeconds);
                 }
             }
         }
